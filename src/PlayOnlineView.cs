@@ -1,0 +1,50 @@
+using UnityEngine;
+using BravaRel.Utils;
+using BravaRel.Factory;
+
+/// <summary>
+/// The buttons on the online friends panel.
+/// </summary>
+public class PlayOnlineView : MonoBehaviour {
+	
+	
+	public MJUIButton btnPlay;
+	public MJUIButton btnUnlock;
+	
+	public exSpriteFont txtFacebookLabel;
+	
+	public FriendContainer friendContainer;
+	public exSprite sprWifi;
+	public GameObject	goConnectMetter;
+
+	/// <summary>
+	/// Handlers are added each time the panel is shown and never removed before OnDestroy, so
+	/// showing it twice adds each handler twice.
+	/// </summary>
+	public void OnBecomeVisible() {
+		btnPlay.OnRelease += HandleBtnPlayOnRelease;
+		btnUnlock.OnRelease += HandleBtnUnlockOnRelease;
+	}
+	
+	void HandleBtnUnlockOnRelease (GameObject target)
+	{
+		// The unlock button returns the menu to the main state.
+		MainMenuController.instance.ChangeTo(MainMenuController.STATE.MAINMENU);
+	}
+	
+	void HandleBtnPlayOnRelease (GameObject target)
+	{
+		ScenesController.instance.LoadScene("SceneGameplay");
+		MJFlurry.LogEvent("Home - Play Online - Play Click");
+	}
+	
+	void OnDestroy() {
+		btnPlay.OnRelease -= HandleBtnPlayOnRelease;
+		btnUnlock.OnRelease -= HandleBtnUnlockOnRelease;
+		
+		OnBecomeInvisible();
+	}
+	
+	public void OnBecomeInvisible() {
+	}
+}
