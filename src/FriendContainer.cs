@@ -60,7 +60,7 @@ public class FriendContainer : ScrollableContainer
 		{
 			fOffset = 83f;
 		}
-		else if (Global.currentRes == Global.Resolutions._640x960 ||Global.currentRes == Global.Resolutions._320x480 || Global.currentRes == Global.Resolutions.Res_320x480)
+		else if (Global.currentRes == Global.Resolutions._640x960 ||Global.currentRes == Global.Resolutions._320x480 || Global.currentRes == Global.Resolutions._320x480)
 		{
 			fOffset = 111f;
 		}

@@ -28,7 +28,7 @@ public class GameController : MonoBehaviour {
 
     void Awake()
     {
-        if ( MJSingletonManager.OnAwakeValidate<GameController>( this, ref _instance, DestroyIfExists: false ) == false )
+        if ( MJSingletonManager.OnAwakeValidate<GameController>( this, ref _instance, persist: false ) == false )
             return;
         _instance = this;
 
