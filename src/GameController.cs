@@ -199,6 +199,7 @@ public class GameController : MonoBehaviour {
             Missions.StartBufferAllCurrentMissions();
             ScenesController.instance.OnSceneLoadedTransitionComplete -= HandleScenesControllerinstanceOnSceneLoadedTransitionComplete;
             GameStats.instance.iGamesPlayed_LT++;
+            GameStats.instance.OpenDoor();
         }
     }
     /// <summary>
@@ -1165,6 +1166,9 @@ public class GameController : MonoBehaviour {
     #region UnityCalls
     void Update()
     {
+        if (Input.GetKeyDown(KeyCode.Escape))
+            inGamePanel.HandleBackPressed();
+
         if (Global.bIsPaused)
             return;
 

@@ -370,7 +370,7 @@ public class MainMenuController : MonoBehaviour {
 	}
 	
 	public IEnumerator RetrieveScores() {
-    	string url = "http://scores.example/api/request_score_weekly.php";
+    	string url = Global.ScoreServerURL + "request_score_weekly.php";
     	WWWForm form = new WWWForm();
 		
 		// adicionando informacoes de texto

@@ -56,6 +56,7 @@ public class Missions : MJBaseGoalsManager<Missions>
 	public static event MissionHandler OnMissionCompleted;
 	public static event MissionHandler OnMissionBufferedCompleted;
 	public static event RewardHandler OnNewReward;
+	static Missions() { MJGoalItem.OnGoalEvent += CheckEventsForGoal; }
 	#endregion
 
 	
@@ -494,9 +495,8 @@ public class Missions : MJBaseGoalsManager<Missions>
 		for(int r = 1; r <= _iRewards; r++) {
 			Rewards.SetReward(r);
 		}
-		// Fires only when the count changed and landed on a multiple of 3; the first count after
-		// load also differs from -1 and may fire.
-		if(_iCompletedMissions != lOldCompletedMissions && _iCompletedMissions % 3 == 0 && OnNewReward != null) OnNewReward(_iRewards, Rewards.arrRewards[_iRewards - 1]);
+		// Fires only when the count changed and landed on a multiple of 3 that earns a reward.
+		if(_iCompletedMissions != lOldCompletedMissions && _iCompletedMissions % 3 == 0 && _iRewards > 0 && OnNewReward != null) OnNewReward(_iRewards, Rewards.arrRewards[_iRewards - 1]);
 		return _iCompletedMissions;
 	}
 	#endregion
