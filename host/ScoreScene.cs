@@ -1,0 +1,9 @@
+using UnityEngine;
+
+// Builds SceneScore in code (placeholder until its builder is written).
+public static class ScoreScene
+{
+	public static void Create()
+	{
+	}
+}

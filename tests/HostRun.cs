@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+/// <summary>
+/// Runs the host program as a user does: a child process fed a command script, with its own save folder, so
+/// the game's static state starts fresh as on a device. Also starts the score server stand-in.
+/// </summary>
+public static class HostRun
+{
+	public static string NewSaveDir()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	/// <summary>Runs the commands (one a line; "quit" is appended) and returns everything the host printed.</summary>
+	public static string Run(string commands, string saveDir = null, IDictionary<string, string> env = null)
+	{
+		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"");
+		info.RedirectStandardInput = true;
+		info.RedirectStandardOutput = true;
+		info.RedirectStandardError = true;
+		info.WorkingDirectory = saveDir ?? NewSaveDir();
+		info.Environment["GAME_SAVE_DIR"] = info.WorkingDirectory;
+		info.Environment["SCORE_SERVER_URL"] = "http://127.0.0.1:9/";
+		if (env != null)
+			foreach (KeyValuePair<string, string> pair in env) info.Environment[pair.Key] = pair.Value;
+		using (Process host = Process.Start(info))
+		{
+			string error = null;
+			Thread errors = new Thread(() => error = host.StandardError.ReadToEnd());
+			errors.Start();
+			host.StandardInput.Write(commands.Replace("\r", "") + "\nquit\n");
+			host.StandardInput.Close();
+			string output = host.StandardOutput.ReadToEnd();
+			if (!host.WaitForExit(120000)) host.Kill();
+			errors.Join();
+			return output + error;
+		}
+	}
+
+	public static int FreePort()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
+	}
+
+	/// <summary>Starts the score server stand-in on a free loopback port; dispose to stop it.</summary>
+	public sealed class ScoreServer : IDisposable
+	{
+		readonly Process process;
+		public readonly string Url;
+
+		public ScoreServer()
+		{
+			int port = FreePort();
+			ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "ScoreServer.dll") + "\" " + port);
+			info.RedirectStandardOutput = true;
+			process = Process.Start(info);
+			process.StandardOutput.ReadLine();
+			Url = "http://127.0.0.1:" + port + "/";
+		}
+
+		/// <summary>Posts a score as the game does.</summary>
+		public void Post(string id, int score)
+		{
+			using (System.Net.Http.HttpClient client = new System.Net.Http.HttpClient())
+			{
+				var form = new System.Net.Http.FormUrlEncodedContent(new Dictionary<string, string> { { "user_id", id }, { "score", score.ToString() } });
+				client.PostAsync(Url + "post_score_weekly.php", form).Result.EnsureSuccessStatusCode();
+			}
+		}
+
+		public void Dispose()
+		{
+			process.Kill();
+			process.WaitForExit();
+		}
+	}
+}
