@@ -32,11 +32,14 @@ public class FacebookHandler : MonoBehaviour {
 			return;
 		}
 		
-		FacebookProfile me = Facebook.getMe();
-		FacebookFriend player = new FacebookFriend();
-		player.SetID(me.id);
-		player.SetName(me.name);
-		Global.currentPlayerFacebookInfos = player;
+		// Signed in again without a logout, the player stays the one the kept friends list holds.
+		if (Global.currentPlayerFacebookInfos == null) {
+			FacebookProfile me = Facebook.getMe();
+			FacebookFriend player = new FacebookFriend();
+			player.SetID(me.id);
+			player.SetName(me.name);
+			Global.currentPlayerFacebookInfos = player;
+		}
 		
 		// Continue is private to the menu; it is reached by message.
 		MainMenuController.instance.gameObject.SendMessage("Continue");
@@ -65,6 +68,7 @@ public class FacebookHandler : MonoBehaviour {
 	
 	public void Logout() {
 		Facebook.logout();
+		MainMenuController.instance.goOnline.friendContainer.DestroyFriends();
 		Global.arrFacebookFriends.Clear();
 		Global.currentPlayerFacebookInfos = null;
 	}

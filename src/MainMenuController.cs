@@ -399,6 +399,7 @@ public class MainMenuController : MonoBehaviour {
 		
 		// remove the timeout call and look if the results are fine
 		CancelInvoke("TimeOut");
+		UnlockScreen();
 		
 		Debug.Log(www.text);
 		

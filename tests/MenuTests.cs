@@ -1,0 +1,260 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// SceneMenu's jobs run from the host as a user does: start and main menu, options hatch, online play, buying
+/// the full game, LEDs and a button released off it.
+/// </summary>
+public class MenuTests
+{
+	/// <summary>What the host printed for the nth (0-based) run of a command, up to the next command.</summary>
+	static string After(string output, string command, int nth = 0)
+	{
+		int at = -1;
+		for (int i = 0; i <= nth; i++)
+		{
+			at = output.IndexOf("> " + command + "\n", at + 1, StringComparison.Ordinal);
+			Assert.True(at >= 0, "no output for '" + command + "' #" + nth + " in:\n" + output);
+		}
+		int end = output.IndexOf("\n> ", at + 2, StringComparison.Ordinal);
+		return end < 0 ? output.Substring(at) : output.Substring(at, end - at);
+	}
+
+	static string[] Texts(string show, string field)
+	{
+		return Regex.Matches(show, field + " active=\\w+ pos=\\([^)]*\\) text=\"([^\"]*)\"").Select(m => m.Groups[1].Value).ToArray();
+	}
+
+	static void Clean(string output)
+	{
+		Assert.DoesNotContain("ERROR", output);
+		Assert.DoesNotContain("host error", output);
+	}
+
+	[Fact]
+	public void StartShowsHighscoreMusicAndRatingPromptEveryTenthStart()
+	{
+		string dir = HostRun.NewSaveDir();
+		string first = HostRun.Run("wait 0.5\nshow txtHighscore", dir);
+		Clean(first);
+		Assert.Contains("AUDIO amb volume=0.5 pitch=1", first);
+		Assert.Contains("txtHighscore active=True pos=(0, 220, 0) text=\"Highscore\"", first);
+		Assert.DoesNotContain("RateThisGamePanel Show", first);
+
+		// the ninth counted start and a best offline score, as a finished game saves them
+		string stats = Path.Combine(dir, "gamestats.xml");
+		File.WriteAllText(stats, File.ReadAllText(stats)
+			.Replace("<iHighestScoreOffline_LT>0<", "<iHighestScoreOffline_LT>1234567<")
+			.Replace("<iGamePlayCountRating_LT>1<", "<iGamePlayCountRating_LT>9<"));
+		string tenth = HostRun.Run("wait 0.5\nshow MainMenu\ntap btnNever\nwait 0.2\nshow goRatePainel", dir);
+		Clean(tenth);
+		Assert.Contains("RateThisGamePanel Show", tenth);
+		string menu = After(tenth, "show MainMenu");
+		Assert.Contains("text=\"1.234.567\"", menu);
+		Assert.Contains("goRatePainel active=True", menu);
+		Assert.Contains("txtRate active=True pos=(0, 120, 0) text=\"DO YOU LIKE\\nMONSTER CUBE?\\nPLEASE RATE IT\"", menu);
+		Assert.Contains("FLURRY LogEvent Home - Rate Never Click", tenth);
+		Assert.Contains("goRatePainel active=False", After(tenth, "show goRatePainel"));
+		Assert.Contains("<bNeverCallRateAgain>true</bNeverCallRateAgain>", File.ReadAllText(Path.Combine(dir, "gamedata.xml")));
+
+		// the count is ten again (this start was not saved), but "never" holds
+		string next = HostRun.Run("wait 0.5", dir);
+		Clean(next);
+		Assert.DoesNotContain("RateThisGamePanel Show", next);
+	}
+
+	[Fact]
+	public void ConfigToggleOpensAndClosesTheHatch()
+	{
+		string output = HostRun.Run("wait 0.5\ntap btnConfig\nwait 1\nshow goHatch\nshow goOptions\ntap btnConfig\nwait 1\nshow goHatch\nshow goOptions");
+		Clean(output);
+		Assert.Contains("goHatch active=True pos=(0, 396, -100)", After(output, "show goHatch"));
+		Assert.Contains("goOptions active=True", After(output, "show goOptions"));
+		Assert.Contains("goHatch active=True pos=(0, 2.2, -100)", After(output, "show goHatch", 1));
+		Assert.Contains("goOptions active=False", After(output, "show goOptions", 1));
+	}
+
+	static Dictionary<string, string> Online(string dir, string url, bool signIn = true)
+	{
+		string profiles = Path.Combine(dir, "profiles.txt");
+		if (signIn)
+			File.WriteAllText(profiles, "p1,Player One\nf1,Ana\nf2,Bruno\nf3,Carla\nf4,Davi\n");
+		return new Dictionary<string, string> { { "FACEBOOK_PROFILES", profiles }, { "SCORE_SERVER_URL", url } };
+	}
+
+	[Fact]
+	public void PlayOnlineRanksFriendsLogsOutAndPlays()
+	{
+		using (HostRun.ScoreServer server = new HostRun.ScoreServer())
+		{
+			server.Post("f2", 5000);
+			server.Post("f4", 12000);
+			string dir = HostRun.NewSaveDir();
+			string output = HostRun.Run(
+				"wait 0.5\ntap btnPlayOnline\nshow Glass\nwait 2\nshow MainMenu\n" +
+				// back to the menu and in again without a logout: the same list, the menu not left locked
+				"tap btnBack\nwait 1\ntap btnPlayOnline\nwait 2\nshow goItemsContainer\n" +
+				"tap btnLogout\nwait 1.5\nshow MainMenu\nshow Glass\n" +
+				"tap btnPlayOnline\nwait 2\nshow goItemsContainer\ntap btnPlay\nwait 0.5", dir, Online(dir, server.Url));
+			Clean(output);
+			Assert.Contains("transConnecting active=True", After(output, "show Glass"));
+
+			string menu = After(output, "show MainMenu");
+			Assert.Contains("MainMenu active=True pos=(0, -685, 0)", menu);
+			Assert.Equal(new[] { "Davi", "Bruno", "Player One", "Ana", "Carla" }, Texts(menu, "fntName"));
+			Assert.Equal(new[] { "12000", "5000", "", "", "" }, Texts(menu, "fntScore"));
+			Assert.Equal(new[] { "1", "2", "", "", "" }, Texts(menu, "fntRank"));
+			Assert.Equal(3, Regex.Matches(menu, "goInvite active=True").Count);
+			Assert.Equal(Texts(menu, "fntName"), Texts(After(output, "show goItemsContainer"), "fntName"));
+
+			string loggedOut = After(output, "show MainMenu", 1);
+			Assert.Contains("MainMenu active=True pos=(0, 0, 0)", loggedOut);
+			Assert.DoesNotContain("FriendRow", loggedOut);
+			Assert.Contains("transLogo active=True pos=(0, 0, 0)", After(output, "show Glass", 1));
+			Assert.Equal(5, Texts(After(output, "show goItemsContainer", 1), "fntName").Length);
+
+			Assert.Contains("FLURRY LogEvent Home - Play Online - Play Click", output);
+			Assert.Contains("FLURRY LogEvent Gameplay True", After(output, "wait 0.5", 1));
+		}
+	}
+
+	[Fact]
+	public void PlayOnlineWithoutServerOrSignIn()
+	{
+		// server stopped: the list comes without scores, all invites
+		string dir = HostRun.NewSaveDir();
+		string output = HostRun.Run("wait 0.5\ntap btnPlayOnline\nwait 2\nshow goItemsContainer", dir, Online(dir, "http://127.0.0.1:9/"));
+		Clean(output);
+		string list = After(output, "show goItemsContainer");
+		string[] names = Texts(list, "fntName");
+		Assert.Equal("Player One", names[0]);	// after the friends with a score: none
+		Assert.Equal(new[] { "Ana", "Bruno", "Carla", "Davi" }, names.Skip(1).OrderBy(n => n).ToArray());
+		Assert.Equal(5, Regex.Matches(list, "goInvite active=True").Count);
+		Assert.All(Texts(list, "fntRank"), r => Assert.Equal("", r));
+
+		// no sign-in file: connection failed, the menu unlocked
+		dir = HostRun.NewSaveDir();
+		output = HostRun.Run("wait 0.5\ntap btnPlayOnline\nwait 1.5\nshow Glass\nshow goLock\ntap btnPlayOffline\nwait 0.5", dir, Online(dir, "http://127.0.0.1:9/", false));
+		Clean(output);
+		Assert.Contains("Facebook login failed", output);
+		Assert.Contains("transConnectFailed active=True pos=(0, 0, 0)", After(output, "show Glass"));
+		Assert.Contains("goLock active=False", After(output, "show goLock"));
+		Assert.Contains("FLURRY LogEvent Home - Play Offline Click", output);
+	}
+
+	[Fact]
+	public void BuyIsUnpaidAndRestoreFails()
+	{
+		string dir = HostRun.NewSaveDir();
+		string output = HostRun.Run("wait 0.5\ntap btnUnlockFullGame\nshow BuyBoxContainer\ntap btnBuy\nshow PurchasingDisplay\nwait 3.5\ntap btnRestore\nshow PurchasingDisplay", dir);
+		Clean(output);
+		Assert.Contains("BuyBoxContainer active=True", After(output, "show BuyBoxContainer"));
+		string buy = After(output, "tap btnBuy");
+		Assert.True(buy.IndexOf("PurchasingDisplay Waiting") < buy.IndexOf("Purchase Android Failed: fullgame"), buy);
+		Assert.Contains("goError active=True", After(output, "show PurchasingDisplay"));
+		Assert.Contains("Restored failed", After(output, "tap btnRestore"));
+		Assert.Contains("goError active=True", After(output, "show PurchasingDisplay", 1));
+		Assert.Contains("<bGamePurchased>false</bGamePurchased>", File.ReadAllText(Path.Combine(dir, "gamedata.xml")));
+
+		string restart = HostRun.Run("wait 0.5\nshow btnUnlockFullGame", dir);
+		Assert.Contains("btnUnlockFullGame active=True", restart);
+		Assert.Contains("MOBCLIX Init", restart);
+	}
+
+	[Fact]
+	public void LedsBlinkInSequence()
+	{
+		string output = HostRun.Run("seed 1\nwait 2\nshow Leds");
+		Clean(output);
+		// ticks every 0.3 s: the four LEDs go off one by one, a tick resets, the first comes on again
+		Assert.Equal(5, Regex.Matches(After(output, "wait 2"), "AUDIO led_on ").Count);
+		string leds = After(output, "show Leds");
+		Assert.Contains("led1 active=True", leds);
+		Assert.Contains("led2 active=False", leds);
+		Assert.Contains("led4 active=False", leds);
+	}
+
+	[Fact]
+	public void ButtonReleasedOffItGoesBackToIdle()
+	{
+		// from the unlock button (world (0, -160): screen (160, 160)) to an empty place
+		string output = HostRun.Run("wait 0.5\ndrag 160 160 20 400\nshow btnUnlockFullGame");
+		Clean(output);
+		Assert.Contains("AUDIO tap", After(output, "drag 160 160 20 400"));
+		string button = After(output, "show btnUnlockFullGame");
+		Assert.Contains("state-idle active=True", button);
+		Assert.Contains("state-activated active=False", button);
+	}
+
+	[Fact]
+	public void ScoreComparisonPutsBestFirstAndNoScoreLast()
+	{
+		List<FacebookFriend> friends = new[] { "-1", "300", "12000", "-1", "5000" }.Select(s => { FacebookFriend f = new FacebookFriend(); f.SetScore(s); return f; }).ToList();
+		friends.Sort(Global.ScoreComparison);
+		Assert.Equal(new[] { "12000", "5000", "300", "-1", "-1" }, friends.Select(f => f.GetScore()).ToArray());
+	}
+}
+
+/// <summary>The paid purchase: only a test's own call of the billing manager makes it succeed.</summary>
+[Collection("InProcess")]
+public class MenuPurchaseTests
+{
+	static MenuPurchaseTests()
+	{
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SAVE_DIR")))
+			Environment.SetEnvironmentVariable("GAME_SAVE_DIR", HostRun.NewSaveDir());
+		SceneBuilders.Register();
+	}
+
+	static void Tap(GameObject target)
+	{
+		Vector3 p = MainMenuController.instance.mainCamera.WorldToScreenPoint(target.transform.position);
+		Input.SetMouse(p.x, p.y, true);
+		Frames.Step();
+		Input.SetMouse(p.x, p.y, false);
+		Frames.Step();
+	}
+
+	[Fact]
+	public void PaidCallUnlocksSavesAndNextStartHasNoUnlockButtonNorAds()
+	{
+		Frames.Start("SceneMenu");
+		Frames.Run(0.2f);
+		try
+		{
+			GameData.instance.bGamePurchased = false;
+			Tap(MainMenuController.instance.btnUnlockFullGame.gameObject);
+			BuyBoxContainer buyBox = MainMenuController.instance.buyBoxContainer;
+			Assert.True(buyBox.gameObject.active);
+
+			IABAndroidManager.purchaseSucceeded("some.other.product");
+			Assert.False(GameData.instance.bGamePurchased);
+
+			IABAndroidManager.purchaseSucceeded("fullgame");
+			Assert.True(GameData.instance.bGamePurchased);
+			Assert.True(PurchasingDisplay.instance.goSuccess.active);
+			Assert.False(buyBox.gameObject.active);
+			string data = Path.Combine(Application.persistentDataPath, "gamedata.xml");
+			Assert.Contains("<bGamePurchased>true</bGamePurchased>", File.ReadAllText(data));
+
+			// the next start, from that save
+			string dir = HostRun.NewSaveDir();
+			File.Copy(data, Path.Combine(dir, "gamedata.xml"));
+			File.Copy(Path.Combine(Application.persistentDataPath, "gamestats.xml"), Path.Combine(dir, "gamestats.xml"));
+			string output = HostRun.Run("wait 0.5\nshow btnUnlockFullGame", dir);
+			Assert.DoesNotContain("ERROR", output);
+			Assert.Contains("btnUnlockFullGame active=False", output);
+			Assert.DoesNotContain("MOBCLIX", output);
+		}
+		finally
+		{
+			GameData.instance.bGamePurchased = false;
+			GameData.instance.Save();
+		}
+	}
+}
