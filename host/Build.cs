@@ -114,6 +114,16 @@ public static class Build
 		return reward;
 	}
 
+	/// <summary>The message shown while a purchase is asked for and with its answer.</summary>
+	public static PurchasingDisplay Purchasing(Transform parent, float z)
+	{
+		PurchasingDisplay purchasing = Add<PurchasingDisplay>("PurchasingDisplay", parent, 0, 0, z);
+		purchasing.goWaiting = Font("goWaiting", purchasing.transform, 0, 0, "Please wait...").gameObject;
+		purchasing.goSuccess = Font("goSuccess", purchasing.transform, 0, 0, "Thank you! The full game is unlocked").gameObject;
+		purchasing.goError = Font("goError", purchasing.transform, 0, 0, "The purchase could not be completed").gameObject;
+		return purchasing;
+	}
+
 	/// <summary>The friends list with its row prefab.</summary>
 	public static FriendContainer Friends(Transform parent, float x, float y, float visibleHeight)
 	{

@@ -99,6 +99,7 @@ public static class GameplayScene
 		// the list rests at y -240 in its container (where BulletsContainer slides it back after a completion)
 		panel.missionsContainer = Build.Go("missionsContainer", Build.Go("missionsHolder", p, 0, 400).transform, 0, -775);
 		panel.bulletContainer = Build.Bullets(panel.missionsContainer.transform, 0, -240);
+		Build.Purchasing(ui, -20);
 		panel.footer = Build.Go("footer", p, 0, -440);
 		InGameMenuButtons buttons = panel.footer.AddComponent<InGameMenuButtons>();
 		buttons.btnMenu = Build.Button<MJUIButton>("btnMenu", panel.footer.transform, -240, 0, 140, 80);

@@ -96,10 +96,7 @@ public static class MenuScene
 
 		Build.Add<InAppController>("InAppController").buyBoxContainer = buyBox;
 
-		PurchasingDisplay purchasing = Build.Add<PurchasingDisplay>("PurchasingDisplay", ui.transform, 0, 0, -300);
-		purchasing.goWaiting = Build.Font("goWaiting", purchasing.transform, 0, 0, "Please wait...").gameObject;
-		purchasing.goSuccess = Build.Font("goSuccess", purchasing.transform, 0, 0, "Thank you! The full game is unlocked").gameObject;
-		purchasing.goError = Build.Font("goError", purchasing.transform, 0, 0, "The purchase could not be completed").gameObject;
+		Build.Purchasing(ui.transform, -300);
 
 		ui.layer = Build.Interface;
 	}

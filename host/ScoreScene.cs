@@ -70,9 +70,6 @@ public static class ScoreScene
 		InAppController inApp = Build.Add<InAppController>("InAppController");
 		inApp.freeVersionAlert = missions.bulletsContainer;
 
-		PurchasingDisplay purchasing = Build.Add<PurchasingDisplay>("PurchasingDisplay", null, 0, 0, -20);
-		purchasing.goWaiting = Build.Font("goWaiting", purchasing.transform, 0, 0, "Please wait...").gameObject;
-		purchasing.goSuccess = Build.Font("goSuccess", purchasing.transform, 0, 0, "Thank you!").gameObject;
-		purchasing.goError = Build.Font("goError", purchasing.transform, 0, 0, "Purchase failed").gameObject;
+		Build.Purchasing(null, -20);
 	}
 }

@@ -114,6 +114,7 @@ public class GameController : MonoBehaviour {
         if (!GameData.instance.bStartMissingOnePiece)
         {
             iChainCount = 0;
+            arrMovesMath.Clear();
             PointsController.instance.UpdateCombo();
 
         }
