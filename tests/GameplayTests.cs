@@ -7,6 +7,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static HostRun;
 
 /// <summary>
 /// SceneGameplay's jobs run from the host as a user does: play offline, the cube, hold and drop, matches and
@@ -55,19 +56,6 @@ public class GameplayTests
 		Assert.DoesNotContain("WARNING", output);
 		Assert.DoesNotContain("host error", output);
 		return output;
-	}
-
-	/// <summary>What the host printed for the nth (0-based) run of a command, up to the next command.</summary>
-	static string After(string output, string command, int nth = 0)
-	{
-		int at = -1;
-		for (int i = 0; i <= nth; i++)
-		{
-			at = output.IndexOf("> " + command + "\n", at + 1, StringComparison.Ordinal);
-			Assert.True(at >= 0, "no output for '" + command + "' #" + nth + " in:\n" + output);
-		}
-		int end = output.IndexOf("\n> ", at + 2, StringComparison.Ordinal);
-		return end < 0 ? output.Substring(at) : output.Substring(at, end - at);
 	}
 
 	/// <summary>What move i's drop brought about: the output of the wait after it.</summary>

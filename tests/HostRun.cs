@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using System.Threading;
+using Xunit;
 
 /// <summary>
 /// Runs the host program as a user does: a child process fed a command script, with its own save folder, so
@@ -43,6 +46,25 @@ public static class HostRun
 			errors.Join();
 			return output + error;
 		}
+	}
+
+	/// <summary>What the host printed for the nth (0-based) run of a command, up to the next command.</summary>
+	public static string After(string output, string command, int nth = 0)
+	{
+		int at = -1;
+		for (int i = 0; i <= nth; i++)
+		{
+			at = output.IndexOf("> " + command + "\n", at + 1, StringComparison.Ordinal);
+			Assert.True(at >= 0, "no output for '" + command + "' #" + nth + " in:\n" + output);
+		}
+		int end = output.IndexOf("\n> ", at + 2, StringComparison.Ordinal);
+		return end < 0 ? output.Substring(at) : output.Substring(at, end - at);
+	}
+
+	/// <summary>The font texts of the objects whose names match `field` in a `show` listing.</summary>
+	public static string[] Texts(string show, string field)
+	{
+		return Regex.Matches(show, field + " active=\\w+ pos=\\([^)]*\\) text=\"([^\"]*)\"").Select(m => m.Groups[1].Value).ToArray();
 	}
 
 	public static int FreePort()

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static HostRun;
 
 /// <summary>
 /// SceneMenu's jobs run from the host as a user does: start and main menu, options hatch, online play, buying
@@ -12,23 +13,6 @@ using Xunit;
 /// </summary>
 public class MenuTests
 {
-	/// <summary>What the host printed for the nth (0-based) run of a command, up to the next command.</summary>
-	static string After(string output, string command, int nth = 0)
-	{
-		int at = -1;
-		for (int i = 0; i <= nth; i++)
-		{
-			at = output.IndexOf("> " + command + "\n", at + 1, StringComparison.Ordinal);
-			Assert.True(at >= 0, "no output for '" + command + "' #" + nth + " in:\n" + output);
-		}
-		int end = output.IndexOf("\n> ", at + 2, StringComparison.Ordinal);
-		return end < 0 ? output.Substring(at) : output.Substring(at, end - at);
-	}
-
-	static string[] Texts(string show, string field)
-	{
-		return Regex.Matches(show, field + " active=\\w+ pos=\\([^)]*\\) text=\"([^\"]*)\"").Select(m => m.Groups[1].Value).ToArray();
-	}
 
 	static void Clean(string output)
 	{

@@ -6,6 +6,7 @@ using System.Net.Http;
 using System.Text.RegularExpressions;
 using BravaRel.Utils;
 using Xunit;
+using static HostRun;
 
 /// <summary>
 /// The score screen's jobs run from the host as a user does: missions tracked and committed (12), rewards
@@ -49,24 +50,6 @@ public class ScoreTests
 		string xml = File.ReadAllText(Path.Combine(dir, "gamedata.xml"));
 		string list = Regex.Match(xml, "<arrMissions>(.*?)</arrMissions>", RegexOptions.Singleline).Groups[1].Value;
 		return Regex.Matches(list, "<int>(-?\\d+)</int>").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
-	}
-
-	/// <summary>What the host printed for the nth (0-based) run of a command, up to the next command.</summary>
-	static string After(string output, string command, int nth = 0)
-	{
-		int at = -1;
-		for (int i = 0; i <= nth; i++)
-		{
-			at = output.IndexOf("> " + command + "\n", at + 1, StringComparison.Ordinal);
-			Assert.True(at >= 0, "no output for '" + command + "' in:\n" + output);
-		}
-		int end = output.IndexOf("\n> ", at + 2, StringComparison.Ordinal);
-		return end < 0 ? output.Substring(at) : output.Substring(at, end - at);
-	}
-
-	static string[] Texts(string show, string field)
-	{
-		return Regex.Matches(show, field + " active=\\w+ pos=\\([^)]*\\) text=\"([^\"]*)\"").Select(m => m.Groups[1].Value).ToArray();
 	}
 
 	static string Run(string commands, string dir, IDictionary<string, string> env = null)
