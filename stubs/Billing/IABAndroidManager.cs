@@ -1,7 +1,7 @@
 // Stands in for the Prime31 Android billing plug-in's event manager (IABAndroidManager, the object that
-// receives Google Play billing answers). Static events, each raised by its public static method; only the
-// billing stand-in and a test's own calls raise them (a purchase succeeds only by a test calling
-// purchaseSucceeded).
+// receives Google Play billing answers). Static events; the billing stand-in raises them through the
+// methods below, and a purchase succeeds only by a test calling purchaseSucceeded. Nothing raises
+// purchaseCancelledEvent or transactionsRestoredEvent.
 using System;
 using UnityEngine;
 
@@ -26,22 +26,10 @@ public class IABAndroidManager : MonoBehaviour
 			purchaseSucceededEvent(pProductId);
 	}
 
-	public static void purchaseCancelled(string pProductId)
-	{
-		if (purchaseCancelledEvent != null)
-			purchaseCancelledEvent(pProductId);
-	}
-
 	public static void purchaseFailed(string pError)
 	{
 		if (purchaseFailedEvent != null)
 			purchaseFailedEvent(pError);
-	}
-
-	public static void transactionsRestored()
-	{
-		if (transactionsRestoredEvent != null)
-			transactionsRestoredEvent();
 	}
 
 	public static void transactionRestoreFailed(string pError)

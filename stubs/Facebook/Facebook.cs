@@ -46,7 +46,7 @@ namespace Prime31
 		{
 			logout();
 
-			if (_strProfilesPath == null || !File.Exists(_strProfilesPath))
+			if (!File.Exists(_strProfilesPath))
 				return false;
 
 			foreach (string line in File.ReadAllLines(_strProfilesPath))
@@ -87,7 +87,7 @@ namespace Prime31
 		/// </summary>
 		public static List<FacebookProfile> getFriends()
 		{
-			return new List<FacebookProfile>(_arrFriends);
+			return _arrFriends;
 		}
 
 		/// <summary>
@@ -95,7 +95,7 @@ namespace Prime31
 		/// </summary>
 		public static Texture2D getProfilePhoto(string pID)
 		{
-			return new Texture2D(50, 50);
+			return new Texture2D();
 		}
 	}
 }

@@ -5,8 +5,6 @@ using UnityEngine;
 
 namespace Holoville.HOTween
 {
-	using Holoville.HOTween.Core;
-
 	// Something the tween loop ticks: a Tweener or a Sequence.
 	internal interface ITweenItem
 	{

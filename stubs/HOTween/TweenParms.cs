@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using Holoville.HOTween.Core;
-using Holoville.HOTween.Plugins.Core;
 
 namespace Holoville.HOTween
 {

@@ -212,7 +212,6 @@ namespace Holoville.HOTween
 		{
 			if (v is float) return new float[] { (float)v };
 			if (v is int) return new float[] { (int)v };
-			if (v is double) return new float[] { (float)(double)v };
 			if (v is Vector2) { Vector2 a = (Vector2)v; return new float[] { a.x, a.y }; }
 			if (v is Vector3) { Vector3 a = (Vector3)v; return new float[] { a.x, a.y, a.z }; }
 			if (v is Color) { Color a = (Color)v; return new float[] { a.r, a.g, a.b, a.a }; }
@@ -223,7 +222,6 @@ namespace Holoville.HOTween
 		{
 			if (t == typeof(float)) return a[0];
 			if (t == typeof(int)) return (int)Math.Round(a[0]);
-			if (t == typeof(double)) return (double)a[0];
 			if (t == typeof(Vector2)) return new Vector2(a[0], a[1]);
 			if (t == typeof(Vector3)) return new Vector3(a[0], a[1], a[2]);
 			if (t == typeof(Color)) return new Color(a[0], a[1], a[2], a[3]);

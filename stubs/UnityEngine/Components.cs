@@ -4,11 +4,10 @@ using System;
 
 namespace UnityEngine
 {
+	// orthographic: rays run along the camera's forward axis
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;		// orthographic unless told otherwise
 		public float orthographicSize = 5;		// half the view height in world units
-		public float fieldOfView = 60;			// vertical, degrees (perspective cameras)
 		public int cullingMask = -1;
 
 		// first enabled camera on an active object tagged "MainCamera"
@@ -17,23 +16,19 @@ namespace UnityEngine
 			get
 			{
 				foreach (Camera cam in (Camera[])FindObjectsOfType(typeof(Camera)))
-					if (cam.enabled && cam.tag == "MainCamera") return cam;
+					if (cam.enabled && cam.gameObject.tag == "MainCamera") return cam;
 				return null;
 			}
 		}
 		public static Camera mainCamera { get { return main; } }
 
 		float UnitsPerPixel { get { return 2 * orthographicSize / Screen.height; } }
-		float TanHalfFov { get { return (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2); } }
 
 		public Ray ScreenPointToRay(Vector3 p)
 		{
 			Transform t = transform;
 			float dx = p.x - Screen.width / 2f, dy = p.y - Screen.height / 2f;
-			if (orthographic)
-				return new Ray(t.position + t.right * (dx * UnitsPerPixel) + t.up * (dy * UnitsPerPixel), t.forward);
-			float k = TanHalfFov / (Screen.height / 2f);
-			return new Ray(t.position, t.forward + t.right * (dx * k) + t.up * (dy * k));
+			return new Ray(t.position + t.right * (dx * UnitsPerPixel) + t.up * (dy * UnitsPerPixel), t.forward);
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 w)
@@ -41,8 +36,7 @@ namespace UnityEngine
 			Transform t = transform;
 			Vector3 d = w - t.position;
 			float x = Vector3.Dot(d, t.right), y = Vector3.Dot(d, t.up), z = Vector3.Dot(d, t.forward);
-			float perPixel = orthographic ? UnitsPerPixel : z * TanHalfFov / (Screen.height / 2f);
-			return new Vector3(Screen.width / 2f + x / perPixel, Screen.height / 2f + y / perPixel, z);
+			return new Vector3(Screen.width / 2f + x / UnitsPerPixel, Screen.height / 2f + y / UnitsPerPixel, z);
 		}
 	}
 
@@ -93,60 +87,38 @@ namespace UnityEngine
 	// falls under gravity; nothing else collides here
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity;
-		public bool useGravity = true;
-		public bool isKinematic;
+		Vector3 velocity;
 
 		internal void Fall(float dt)
 		{
-			if (isKinematic) return;
-			if (useGravity) velocity += new Vector3(0, -9.81f, 0) * dt;
+			velocity += new Vector3(0, -9.81f, 0) * dt;
 			transform.position += velocity * dt;
 		}
 	}
 
-	public class Light : Behaviour
-	{
-		public Color color = Color.white;
-		public float intensity = 1;
-	}
+	public class Light : Behaviour { }
 
 	public struct Ray
 	{
 		public Vector3 origin, direction;
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
-		public override string ToString() { return "Origin: " + origin + ", Dir: " + direction; }
 	}
 
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public float distance;
-		public Collider collider;
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
+		public Transform transform;
 	}
 
 	public struct LayerMask
 	{
 		int mask;
-		public int value { get { return mask; } set { mask = value; } }
+		public int value { get { return mask; } }
 		public static implicit operator int(LayerMask m) { return m.mask; }
 		public static implicit operator LayerMask(int i) { LayerMask m = new LayerMask(); m.mask = i; return m; }
 
-		public static int NameToLayer(string name)
-		{
-			switch (name)
-			{
-				case "Default": return 0;
-				case "TransparentFX": return 1;
-				case "Ignore Raycast": return 2;
-				case "Water": return 4;
-				case "UI": return 5;
-				case "Interface": return 8;
-				default: return -1;
-			}
-		}
+		// the project's one named user layer
+		public static int NameToLayer(string name) { return name == "Interface" ? 8 : -1; }
 	}
 
 	public static class Physics
@@ -165,20 +137,18 @@ namespace UnityEngine
 		{
 			hit = new RaycastHit();
 			float best = float.PositiveInfinity;
-			Vector3 dir = ray.direction.normalized;
 			foreach (Component c in Frames.components)
 			{
 				BoxCollider box = c as BoxCollider;
 				if (box == null || !box.enabled || !box.Alive || box.gameObject.prefab || !box.gameObject.activeInHierarchy) continue;
 				if ((layerMask & (1 << box.gameObject.layer)) == 0) continue;
-				float d = box.Intersect(ray.origin, dir);
+				float d = box.Intersect(ray.origin, ray.direction);
 				if (d < 0 || d > distance || d >= best) continue;
 				best = d;
-				hit.collider = box;
-				hit.distance = d;
-				hit.point = ray.origin + dir * d;
+				hit.transform = box.transform;
+				hit.point = ray.origin + ray.direction * d;
 			}
-			return hit.collider != null;
+			return hit.transform != null;
 		}
 	}
 }

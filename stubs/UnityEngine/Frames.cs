@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -232,8 +231,7 @@ namespace UnityEngine
 			try { more = co.routine.MoveNext(); }
 			catch (Exception e) { Report(e); more = false; }
 			if (!more) { coroutines.Remove(co); return; }
-			WaitForSeconds wait = co.routine.Current as WaitForSeconds;
-			co.resumeAt = wait != null ? now + wait.seconds : now + DeltaTime / 2;	// null, WWW: the next frame
+			co.resumeAt = now + DeltaTime / 2;	// null, WWW: the next frame
 		}
 
 		// ---- destroy ----
@@ -276,14 +274,13 @@ namespace UnityEngine
 
 		static bool Serialized(FieldInfo f)
 		{
-			return !f.IsStatic && !f.IsLiteral && !f.IsInitOnly && !f.IsNotSerialized
-				&& (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
+			return !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
 				&& !typeof(Delegate).IsAssignableFrom(f.FieldType);
 		}
 
-		static IEnumerable<FieldInfo> SerializedFields(Type type, Type stop)
+		static IEnumerable<FieldInfo> SerializedFields(Type type)
 		{
-			for (Type t = type; t != null && t != stop; t = t.BaseType)
+			for (Type t = type; t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 					if (Serialized(f)) yield return f;
 		}
@@ -291,7 +288,7 @@ namespace UnityEngine
 		// null List/array fields become empty, as the engine's serializer leaves them
 		internal static void FillSerializedDefaults(Component c)
 		{
-			foreach (FieldInfo f in SerializedFields(c.GetType(), typeof(Component)))
+			foreach (FieldInfo f in SerializedFields(c.GetType()))
 			{
 				if (f.GetValue(c) != null) continue;
 				if (f.FieldType.IsArray) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
@@ -314,7 +311,7 @@ namespace UnityEngine
 			foreach (Component c in pairs)
 			{
 				Component d = (Component)map[c];
-				foreach (FieldInfo f in SerializedFields(c.GetType(), typeof(Component)))
+				foreach (FieldInfo f in SerializedFields(c.GetType()))
 				{
 					object value;
 					if (TryCopy(f.GetValue(c), map, out value)) f.SetValue(d, value);
@@ -368,19 +365,6 @@ namespace UnityEngine
 				IList list = (IList)Activator.CreateInstance(t);
 				foreach (object item in (IList)value) { object e; TryCopy(item, map, out e); list.Add(e); }
 				copy = list;
-				return true;
-			}
-			if ((t.Attributes & TypeAttributes.Serializable) != 0 && t.Assembly != typeof(object).Assembly)
-			{
-				object n = RuntimeHelpers.GetUninitializedObject(t);
-				ConstructorInfo ctor = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-				if (ctor != null) n = ctor.Invoke(null);
-				foreach (FieldInfo f in SerializedFields(t, typeof(object)))
-				{
-					object v;
-					if (TryCopy(f.GetValue(value), map, out v)) f.SetValue(n, v);
-				}
-				copy = n;
 				return true;
 			}
 			return false;	// not serialized by the engine: the copy keeps its own initializer

@@ -65,12 +65,7 @@ namespace UnityEngine
 		public void Stop() { playing = false; }
 	}
 
-	public class Texture2D : Object
-	{
-		public int width { get; private set; }
-		public int height { get; private set; }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-	}
+	public class Texture2D : Object { }
 
 	public sealed class WWWForm
 	{
@@ -78,14 +73,13 @@ namespace UnityEngine
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
 	}
 
-	// the request is done synchronously when the WWW is made; a coroutine yielding it resumes the next frame
+	// the request is done synchronously when the WWW is made; a coroutine yielding it resumes the next frame;
+	// text is the body, or "" when the request fails
 	public sealed class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(3) };
 
 		public string text { get; private set; }
-		public string error { get; private set; }
-		public bool isDone { get { return true; } }
 
 		public WWW(string url, WWWForm form)
 		{
@@ -95,20 +89,13 @@ namespace UnityEngine
 				HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, url) { Content = new FormUrlEncodedContent(form.fields) };
 				using (HttpResponseMessage response = client.Send(request))
 				using (StreamReader reader = new StreamReader(response.Content.ReadAsStream()))
-				{
-					string body = reader.ReadToEnd();
-					if (response.IsSuccessStatusCode) text = body;
-					else error = (int)response.StatusCode + " " + response.ReasonPhrase;
-				}
+					if (response.IsSuccessStatusCode) text = reader.ReadToEnd();
 			}
-			catch (Exception e)
-			{
-				error = e is System.Threading.Tasks.TaskCanceledException ? "timeout" : e.Message;
-			}
+			catch (Exception) { }	// refused, unreachable or timed out: text stays empty
 		}
 	}
 
-	public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
+	public enum TouchScreenKeyboardType { Default }
 
 	// the on-screen keyboard holds the text it was opened with; in the editor the game reads Input.inputString instead
 	public class TouchScreenKeyboard

@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -13,10 +12,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
 
-	public class MissingReferenceException : Exception
-	{
-		public MissingReferenceException(string message) : base(message) { }
-	}
+	// the engine's error for a destroyed object's members: the game catches it; nothing here throws it
+	public class MissingReferenceException : Exception { }
 
 	public class Object
 	{
@@ -73,7 +70,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane }
+	public enum PrimitiveType { Cube }
 
 	public sealed class GameObject : Object
 	{
@@ -122,15 +119,13 @@ namespace UnityEngine
 			return c;
 		}
 
-		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-		public Component GetComponent(Type type)
+		public T GetComponent<T>() where T : Component
 		{
-			foreach (Component c in comps) if (type.IsInstanceOfType(c)) return c;
+			foreach (Component c in comps) if (c is T) return (T)c;
 			return null;
 		}
 
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 
 		public void SendMessage(string methodName) { Frames.Send(this, methodName, null); }
 		public void SendMessage(string methodName, object value) { Frames.Send(this, methodName, new object[] { value }); }
@@ -142,10 +137,11 @@ namespace UnityEngine
 			return null;
 		}
 
+		// the cube: a 1x1x1 box collider and a renderer
 		public static GameObject CreatePrimitive(PrimitiveType type)
 		{
 			GameObject go = new GameObject(type.ToString());
-			if (type == PrimitiveType.Cube) go.AddComponent<BoxCollider>();
+			go.AddComponent<BoxCollider>();
 			go.AddComponent<Renderer>();
 			return go;
 		}
@@ -158,17 +154,12 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 		internal override string GetName() { return go.name; }
 		internal override void SetName(string value) { go.name = value; }
 		internal override bool Alive { get { return !destroyed && go != null && !go.destroyed; } }
 
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public Renderer renderer { get { return go.renderer; } }
-		public Collider collider { get { return go.collider; } }
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
+		public Collider collider { get { return go.GetComponent<Collider>(); } }
 	}
 
 	public class Behaviour : Component
@@ -201,11 +192,5 @@ namespace UnityEngine
 		internal readonly IEnumerator routine;
 		internal double resumeAt;
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; }
-	}
-
-	public sealed class WaitForSeconds
-	{
-		internal readonly float seconds;
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 }

@@ -15,9 +15,8 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random rng = new System.Random();
-		static int current;
 
-		public static int seed { get { return current; } set { current = value; rng = new System.Random(value); } }
+		public static int seed { set { rng = new System.Random(value); } }
 
 		// max excluded
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
@@ -33,13 +32,8 @@ namespace UnityEngine
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 	}
 
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319
-	}
+	// the keys the game reads
+	public enum KeyCode { Escape = 27, A = 97, R = 114 }
 
 	public static class Input
 	{
@@ -75,16 +69,14 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		public static int width { get; private set; } = 320;
-		public static int height { get; private set; } = 480;
-		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
+		public static int width { get; } = 320;
+		public static int height { get; } = 480;
+		public static int sleepTimeout { get; set; }
 	}
 
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public sealed class AsyncOperation
@@ -95,7 +87,7 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static int targetFrameRate { get; set; } = -1;
+		public static int targetFrameRate { get; set; }
 		public static bool isEditor { get { return true; } }
 		public static int loadedLevel { get { return Frames.loadedLevel; } }
 		public static string loadedLevelName { get { return Frames.loadedLevelName; } }
@@ -113,8 +105,7 @@ namespace UnityEngine
 
 		public static void OpenURL(string url) { Console.WriteLine("OPENURL " + url); }
 
-		// both load at the end of the current frame
-		public static void LoadLevel(string name) { Frames.RequestLoad(name); }
+		// loads at the end of the current frame
 		public static AsyncOperation LoadLevelAsync(string name) { return Frames.RequestLoad(name); }
 	}
 }
