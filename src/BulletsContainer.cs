@@ -61,7 +61,7 @@ public class BulletsContainer : MJDisplayState
 	{
 		ResetPositions();
 		
-		if(InAppController.bPurchaseReady)
+		if(!InAppController.bPurchaseReady)
 			InAppReady();
 		
 		_bClosed = false;

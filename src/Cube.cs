@@ -30,11 +30,6 @@ public class Cube : MonoBehaviour {
 
 	public Vector3 v3StartPosition;
 
-	/// <summary>
-	/// Name of the clip the smoke plays where a destroyed piece stood.
-	/// </summary>
-	public string strSmokeAnimation = "Smoke";
-
 	public Status status = Status.STATIC;
 
 	private Type type = Type.NONE;
@@ -166,15 +161,14 @@ public class Cube : MonoBehaviour {
 			return;
 		exSpriteAnimation smoke = goSmoke.GetComponent<exSpriteAnimation>();
 		smoke.transform.position = transform.position;
-		smoke.Play(strSmokeAnimation);
-		HOTween.To(smoke.transform, smoke.duration, new TweenParms().Prop("position", smoke.transform.position).OnComplete(ReturnSmoke, new object[] { smoke }));
+		smoke.Play("Smoke");
+		HOTween.To(smoke.transform, smoke.duration, new TweenParms().Prop("position", smoke.transform.position).OnComplete(ReturnSmoke, new object[] { goSmoke }));
 	}
 
 	private static void ReturnSmoke(TweenEvent pEvent)
 	{
-		exSpriteAnimation smoke = (pEvent.parms as object[])[0] as exSpriteAnimation;
-		smoke.Stop();
-		smoke.gameObject.SetActiveRecursively(false);
+		GameObject goSmoke = (pEvent.parms as object[])[0] as GameObject;
+		goSmoke.SetActiveRecursively(false);
 	}
 
 	/// <summary>

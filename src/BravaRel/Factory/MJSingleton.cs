@@ -46,9 +46,10 @@ namespace BravaRel.Factory
 		}
 
 		/// <summary>
-		/// Called before a scene load: forgets every singleton the load destroys, so it is found or
-		/// made afresh in the next scene. Only objects under MJSingletonManager.runtimePool are known
-		/// to be kept; any other is forgotten too, and if it was kept it is simply found again.
+		/// Called before a scene load: drops from MJSingletonManager's map every singleton object the
+		/// load destroys, so it is found or made afresh in the next scene. Only objects under
+		/// MJSingletonManager.runtimePool are known to be kept; any other is dropped too, and if it
+		/// was kept it is simply found again.
 		/// </summary>
 		public void BeforeLoadLevelCheck()
 		{
@@ -63,13 +64,6 @@ namespace BravaRel.Factory
 					lManager.singletonsMap.Remove( lType );
 					lManager.singletonGameObjects.Remove( lObject );
 				}
-			}
-
-			foreach( Type lType in new List<Type>( _singletons.Keys ) )
-			{
-				Component lSingleton = _singletons[lType];
-				if( lSingleton == null || lSingleton.transform.root != lPool )
-					_singletons.Remove( lType );
 			}
 		}
 	}
