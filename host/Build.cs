@@ -26,24 +26,24 @@ public static class Build
 	}
 
 	/// <summary>A w x h collider on the interface layer, which MJInput's raycasts hit.</summary>
-	public static GameObject Box(string name, Transform parent, float x, float y, float w, float h)
+	public static GameObject Box(string name, Transform parent, float x, float y, float w, float h, float z = 0)
 	{
-		GameObject go = Go(name, parent, x, y);
+		GameObject go = Go(name, parent, x, y, z);
 		go.layer = Interface;
 		go.AddComponent<BoxCollider>().size = new Vector3(w, h, 1);
 		return go;
 	}
 
-	public static exSpriteFont Font(string name, Transform parent, float x, float y, string text = "")
+	public static exSpriteFont Font(string name, Transform parent, float x, float y, string text = "", float z = 0)
 	{
-		exSpriteFont font = Add<exSpriteFont>(name, parent, x, y);
+		exSpriteFont font = Add<exSpriteFont>(name, parent, x, y, z);
 		font.text = text;
 		return font;
 	}
 
-	public static exSprite Sprite(string name, Transform parent, float x, float y, float w = 1, float h = 1)
+	public static exSprite Sprite(string name, Transform parent, float x, float y, float w = 1, float h = 1, float z = 0)
 	{
-		exSprite sprite = Add<exSprite>(name, parent, x, y);
+		exSprite sprite = Add<exSprite>(name, parent, x, y, z);
 		sprite.width = w;
 		sprite.height = h;
 		return sprite;
@@ -51,9 +51,9 @@ public static class Build
 
 	/// <summary>A button with "state-idle" and "state-activated" children (MJUIButton finds them by name),
 	/// each a collider box.</summary>
-	public static T Button<T>(string name, Transform parent, float x, float y, float w = 100, float h = 40) where T : MJUIButton
+	public static T Button<T>(string name, Transform parent, float x, float y, float w = 100, float h = 40, float z = 0) where T : MJUIButton
 	{
-		GameObject go = Go(name, parent, x, y);
+		GameObject go = Go(name, parent, x, y, z);
 		go.layer = Interface;
 		Box("state-idle", go.transform, 0, 0, w, h);
 		Box("state-activated", go.transform, 0, 0, w, h);
@@ -125,9 +125,9 @@ public static class Build
 	}
 
 	/// <summary>The friends list with its row prefab.</summary>
-	public static FriendContainer Friends(Transform parent, float x, float y, float visibleHeight)
+	public static FriendContainer Friends(Transform parent, float x, float y, float visibleHeight, float z = 0)
 	{
-		FriendContainer friends = Add<FriendContainer>("FriendContainer", parent, x, y);
+		FriendContainer friends = Add<FriendContainer>("FriendContainer", parent, x, y, z);
 		friends.goItemsContainer = Go("goItemsContainer", friends.transform);
 		friends.fVisibleHeight = visibleHeight;
 		Box("dragArea", friends.transform, 0, -visibleHeight / 2, 320, visibleHeight);

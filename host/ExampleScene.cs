@@ -16,15 +16,7 @@ public static class ExampleScene
 		// No controller of this scene sets MJInput's cameras, as the game's scenes do theirs.
 		MJInput.SetActiveCameras(cam);
 
-		MJUISlider slider = Build.Add<MJUISlider>("Slider", null, -100, 100);
-		slider.fPercent = 1;
-		Build.Sprite("sprSliderFG", slider.transform, 0, 0, BarWidth, 20);
-		exSprite bar = Build.Sprite("sprSliderBG", slider.transform, 0, 0, BarWidth, 20);
-		// the touch area reaches a little past both ends, so a drag there sets 0 or 1
-		BoxCollider box = bar.gameObject.AddComponent<BoxCollider>();
-		box.center = new Vector3(BarWidth / 2, 0, 0);
-		box.size = new Vector3(BarWidth + 40, 30, 1);
-		Build.Sprite("sprBall", slider.transform, BarWidth, 0, 24, 24);
+		Slider();
 
 		// the text input's "inputArea" child takes this object's layer, which MJInput's mask must hit
 		exSpriteFont field = Build.Font("txtName", null, -100, -20, "Your name");
@@ -34,5 +26,20 @@ public static class ExampleScene
 		input.maxLength = 16;	// typed characters are taken while the text stays within it (the default -1 takes none)
 
 		Build.Add<FastTests>("FastTests");
+	}
+
+	/// <summary>The slider, its bar from world x -100 to 100 at y 100, full.</summary>
+	public static MJUISlider Slider()
+	{
+		MJUISlider slider = Build.Add<MJUISlider>("Slider", null, -100, 100);
+		slider.fPercent = 1;
+		Build.Sprite("sprSliderFG", slider.transform, 0, 0, BarWidth, 20);
+		exSprite bar = Build.Sprite("sprSliderBG", slider.transform, 0, 0, BarWidth, 20);
+		// the touch area reaches a little past both ends, so a drag there sets 0 or 1
+		BoxCollider box = bar.gameObject.AddComponent<BoxCollider>();
+		box.center = new Vector3(BarWidth / 2, 0, 0);
+		box.size = new Vector3(BarWidth + 40, 30, 1);
+		Build.Sprite("sprBall", slider.transform, BarWidth, 0, 24, 24);
+		return slider;
 	}
 }

@@ -38,8 +38,7 @@ public static class GameplayScene
 		Frames.MakePrefab(game.prefabPointsDisplay.gameObject);
 
 		// back to front: background, fever backgrounds, then the interface
-		game.sprBackground = Build.Sprite("sprBackground", ui, 0, 0, 640, 960);
-		game.sprBackground.transform.localPosition = new Vector3(0, 0, 400);
+		game.sprBackground = Build.Sprite("sprBackground", ui, 0, 0, 640, 960, 400);
 		game.goRotateBG = Build.Sprite("goRotateBG", ui, 0, 0, 900, 900).gameObject;
 		game.goFeverBG = Build.Go("goFeverBG", ui);
 		game.goObjectsToDestroy = Build.Go("goObjectsToDestroy", ui);
@@ -47,8 +46,7 @@ public static class GameplayScene
 
 		TimeController time = Build.Add<TimeController>("TimeController", ui, -220, 430);
 		time.fntDisplay = Build.Font("fntDisplay", time.transform, 0, 0, "00:00");
-		time.fntPlusTime = Build.Font("fntPlusTime", time.transform, 100, 60);
-		time.fntPlusTime.transform.localPosition = new Vector3(100, 60, -27);
+		time.fntPlusTime = Build.Font("fntPlusTime", time.transform, 100, 60, "", -27);
 
 		PointsController points = Build.Add<PointsController>("PointsController", ui, 20, 430);
 		points.fntScore = Build.Font("fntScore", points.transform, 0, 0, "0");
@@ -88,10 +86,8 @@ public static class GameplayScene
 		game.inGamePanel = Build.Add<InGameMenuPanel>("InGameMenuPanel", ui, 0, -84);
 		InGameMenuPanel panel = game.inGamePanel;
 		Transform p = panel.transform;
-		panel.btnPlay = Build.Button<MJUIToggleButton>("btnPause", ui, 270, 420, 80, 80);
-		panel.btnPlay.transform.localPosition = new Vector3(270, 420, -10);
-		panel.btnOverlay = Build.Button<MJUIButton>("btnOverlay", ui, 0, 0, 640, 960);
-		panel.btnOverlay.transform.localPosition = new Vector3(0, 0, 50);
+		panel.btnPlay = Build.Button<MJUIToggleButton>("btnPause", ui, 270, 420, 80, 80, -10);
+		panel.btnOverlay = Build.Button<MJUIButton>("btnOverlay", ui, 0, 0, 640, 960, 50);
 		panel.sprOverlay = Build.Sprite("sprOverlay", panel.btnOverlay.transform, 0, 0, 640, 960);
 		panel.btnOverlay.gameObject.SetActiveRecursively(false);
 		panel.cubeContainer = Build.Go("cubeContainer", p, 0, 250);

@@ -48,8 +48,7 @@ public static class MenuScene
 		menu.btnConfig = Build.Button<MJUIToggleButton>("btnConfig", menu.goHatch.transform, w / 2 - 80, -h / 2 + 80, 120, 120);
 
 		// covers the main menu up to the friends panel's bottom while signing in, and slides away with it
-		menu.goLock = Build.Box("goLock", m, 0, (online - h) / 2, w, online);
-		menu.goLock.transform.localPosition = new Vector3(0, (online - h) / 2, -150);
+		menu.goLock = Build.Box("goLock", m, 0, (online - h) / 2, w, online, -150);
 
 		// the friends list's top is where FriendContainer.DestroyFriends puts it back, (0, 469, 42) on 960 units
 		PlayOnlineView view = Build.Add<PlayOnlineView>("goOnline", m, 0, online);
@@ -59,8 +58,7 @@ public static class MenuScene
 		view.sprWifi = Build.Sprite("sprWifi", o, -w / 2 + 40, h / 2 - 120, 48, 48);
 		view.goConnectMetter = Build.Go("goConnectMetter", o, -w / 2 + 90, h / 2 - 120);
 		menu.btnLogout = Build.Button<MJUIButton>("btnLogout", o, w / 2 - 80, h / 2 - 120, 140, 60);
-		view.friendContainer = Build.Friends(o, 0, 0, h - 300);
-		view.friendContainer.transform.localPosition = new Vector3(0, h / 2 - 11, 42);
+		view.friendContainer = Build.Friends(o, 0, h / 2 - 11, h - 300, 42);
 		view.btnPlay = Build.Button<MJUIButton>("btnPlay", o, -140, -h / 2 + 80, 240, 100);
 		view.btnUnlock = Build.Button<MJUIButton>("btnBack", o, 140, -h / 2 + 80, 240, 100);
 		Build.Font("txtPlay", view.btnPlay.transform, 0, 0, "Play");

@@ -61,11 +61,9 @@ public static class ScoreScene
 		score.missionsContainer = missions;
 
 		score.fntHighScore = Build.Font("txtFinalScore", null, 0, 440, "0");
-		score.btnPlayAgain = Build.Button<MJUIButton>("btnPlayAgain", null, -150, -420, 240, 80);
-		score.btnMainMenu = Build.Button<MJUIButton>("btnMainMenu", null, 150, -420, 240, 80);
-		// in front of the panels
-		score.btnPlayAgain.transform.localPosition = new Vector3(-150, -420, -10);
-		score.btnMainMenu.transform.localPosition = new Vector3(150, -420, -10);
+		// the buttons in front of the panels
+		score.btnPlayAgain = Build.Button<MJUIButton>("btnPlayAgain", null, -150, -420, 240, 80, -10);
+		score.btnMainMenu = Build.Button<MJUIButton>("btnMainMenu", null, 150, -420, 240, 80, -10);
 
 		InAppController inApp = Build.Add<InAppController>("InAppController");
 		inApp.freeVersionAlert = missions.bulletsContainer;

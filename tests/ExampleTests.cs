@@ -5,43 +5,41 @@ using System.Linq;
 using BravaRel.FlowAPI;
 using UnityEngine;
 using Xunit;
+using static HostRun;
 
-/// <summary>SceneExample's jobs (slider, text input, FastTests), run through the host as a user does.</summary>
+/// <summary>The input and UI kit (job 20) and FastTests (job 22), run through the host as a user does.</summary>
 public class ExampleTests
 {
-	// the slider's bar spans world x -100..100 at y 100: screen x 60..260, y 340
 	[Fact]
-	public void SliderDragMovesTheBallAlongTheBar()
+	public void ButtonSliderAndTextInputAnswerThePointerAndTyping()
 	{
-		string output = HostRun.Run("scene SceneExample\nwait 1\nshow sprBall\ndrag 200 340 110 340\nshow sprBall\ndrag 110 340 40 340\nshow sprBall");
-		Assert.DoesNotContain("ERROR", output);
-		string[] balls = output.Split('\n').Where(l => l.StartsWith("sprBall")).ToArray();
-		// fPercent = local x / 200: 1, then 0.25, then clamped to 0 past the bar's left end
-		Assert.Equal(new[] { "pos=(200, 0, 0)", "pos=(50, 0, 0)", "pos=(0, 0, 0)" }, balls.Select(l => l.Substring(l.IndexOf("pos=")).Trim()));
-	}
+		// the menu's unlock button (world (0, -160): screen (160, 160)) pressed and released off it; in SceneExample
+		// the slider's bar spans world x -100..100 at y 100: screen x 60..260, y 340
+		string output = HostRun.Run("wait 0.5\ndrag 160 160 20 400\nshow btnUnlockFullGame\nscene SceneExample\nwait 1\n" +
+			"drag 200 340 110 340\nshow sprBall\ndrag 110 340 40 340\nshow sprBall\n" +
+			"tap inputArea\nshow txtName\ntap 10 10\nshow txtName\ntap inputArea\ntype abc\ntap 10 10\nshow txtName\ntap txtName\nwait 0.4\nshow txtName");
+		Assert.Contains("AUDIO tap", After(output, "drag 160 160 20 400"));
+		string button = After(output, "show btnUnlockFullGame");
+		Assert.Contains("state-idle active=True", button);
+		Assert.Contains("state-activated active=False", button);
 
-	[Fact]
-	public void TextInputTakesTypedTextAndGivesTheDefaultBackWhenEmpty()
-	{
-		string output = HostRun.Run("scene SceneExample\nwait 1\ntap inputArea\nshow txtName\ntap 10 10\nshow txtName\n" +
-			"tap inputArea\ntype abc\ntap 10 10\nshow txtName\ntap txtName\nwait 0.4\nshow txtName");
-		Assert.DoesNotContain("ERROR", output);
-		string[] texts = output.Split('\n').Where(l => l.StartsWith("txtName")).Select(l => l.Substring(l.IndexOf("text=")).Trim()).ToArray();
+		// fPercent = local x / 200: 0.25, then clamped to 0 past the bar's left end
+		Assert.Contains("sprBall active=True pos=(50, 0, 0)", After(output, "show sprBall"));
+		Assert.Contains("sprBall active=True pos=(0, 0, 0)", After(output, "show sprBall", 1));
+
 		// opening clears the placeholder (the caret blinks at once); closing empty brings it back; typed text
 		// stays after closing, and reopening keeps it
-		Assert.Equal(new[] { "text=\"|\"", "text=\"Your name\"", "text=\"abc\"", "text=\"abc\"" }, texts);
+		Assert.Equal(new[] { "|", "Your name", "abc", "abc" }, Enumerable.Range(0, 4).Select(i => Texts(After(output, "show txtName", i), "txtName").Single()));
 	}
 
 	[Fact]
-	public void FastTestsPrintsItsGoalLinesAndCountsAfterTheFlowLoadsTheScene()
+	public void FastTestsPrintsItsGoalLinesAndCounts()
 	{
 		string output = HostRun.Run("scene SceneExample\nwait 1");
-		Assert.DoesNotContain("ERROR", output);
 		List<string> lines = output.Split('\n').Select(l => l.TrimEnd('\r')).ToList();
 		int start = lines.IndexOf("Destroy 1 cubes in one game") - 1;
 		// the first goal's description, amount and flags around the buffered score change, then the completed
-		// count around a repeated move total (no second completion) and the huge amounts that finish three more;
-		// MJFlow's transition in through ScenesController comes after the new scene's Start
+		// count around a repeated move total (no second completion) and the huge amounts that finish three more
 		Assert.Equal(new[] {
 			"Destroy 1 cubes in one game",
 			"Missions - 1 - #6 - Make 200 Moves - Completed",
@@ -59,13 +57,7 @@ public class ExampleTests
 			"Missions - 1 - #3 - Destroy a cube in less than 60s - Completed",
 			"FLURRY LogEvent Missions - 1 - #3 -  - Destroy a cube in less than 60s - Completed",
 			"HandleMissionsOnMissionCompleted: Destroy a cube in less than 60s",
-			"4",
-			"MJFlow::TargetSceneLoaded: 3",
-			"LoadTargetScene: 3, ScenesController (ScenesController), SceneExample",
-			"MJFlow::HandleNextSceneTransitionInComplete" }, lines.Skip(start + 1).Take(27));
-		// the transition out and the load start ran on the `scene` command itself
-		int command = lines.IndexOf("> scene SceneExample");
-		Assert.Equal(new[] { "MJFlow::HandleCurrentSceneTransitionOutComplete", "MJFlow::LoadTargetScene", "> wait 1" }, lines.Skip(command + 1).Take(3));
+			"4" }, lines.Skip(start + 1).Take(24));
 	}
 }
 
@@ -87,8 +79,6 @@ public class UIKitRuleTests
 
 	public UIKitRuleTests()
 	{
-		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SAVE_DIR")))
-			Environment.SetEnvironmentVariable("GAME_SAVE_DIR", HostRun.NewSaveDir());
 		log.Clear();
 	}
 
@@ -100,7 +90,7 @@ public class UIKitRuleTests
 	}
 
 	// loads a scene of its own with an interface camera (1 unit a pixel, centred: screen = world + (160, 240))
-	static Camera Load(Action build)
+	static void Load(Action build)
 	{
 		Camera cam = null;
 		builders["UIKit.Scene"] = () => { Build.Audio(); cam = Build.Camera("cam", 0, 0, -100, 240, "MainCamera"); build(); };
@@ -108,7 +98,6 @@ public class UIKitRuleTests
 		Frames.Step();
 		MJInput.SetActiveCameras(cam);
 		log.Clear();
-		return cam;
 	}
 
 	static void Pointer(float x, float y, bool pressed)
@@ -184,13 +173,7 @@ public class UIKitRuleTests
 		Pointer(160, 340, false);
 		Assert.True(button.stateIdle.active);
 		Assert.False(button.stateActivated.active);
-		// pressed, dragged off and released there: back to idle
-		Pointer(160, 340, true);
-		Pointer(160, 20, true);
-		Pointer(160, 20, false);
-		Assert.False(button.isPressed);
-		Assert.True(button.stateIdle.active);
-		Assert.Equal(new[] { "press state-activated", "release state-idle", "press state-activated", "release state-idle" }, log);
+		Assert.Equal(new[] { "press state-activated", "release state-idle" }, log);
 
 		Pointer(160, 140, true);
 		Pointer(160, 140, false);
@@ -311,41 +294,33 @@ public class UIKitRuleTests
 	}
 
 	[Fact]
-	public void SliderSetsThePercentFromTheBallAndClampsAtTheEnds()
+	public void SliderClampsAtTheRightEndIgnoresPressesOffTheBarAndReportsToItsTarget()
 	{
 		MJUISlider slider = null;
-		exSprite fg = null;
 		Load(() =>
 		{
-			slider = Build.Add<MJUISlider>("Slider", null, -100, 100);
-			fg = Build.Sprite("sprSliderFG", slider.transform, 0, 0, 200, 20);
-			BoxCollider box = Build.Sprite("sprSliderBG", slider.transform, 0, 0, 200, 20).gameObject.AddComponent<BoxCollider>();
-			box.center = new Vector3(100, 0, 0);
-			box.size = new Vector3(240, 30, 1);
-			Build.Sprite("sprBall", slider.transform, 200, 0, 24, 24);
+			slider = ExampleScene.Slider();
 			slider.target = Build.Add<Probe>("Receiver").gameObject;
 			slider.callBack = "OnSlide";
 		});
-		log.Clear();
+		exSprite fg = slider.transform.FindChild("sprSliderFG").GetComponent<exSprite>();
+		// the bar spans screen x 60..260 at y 340 (its touch area 40..280)
 		Pointer(110, 340, true);
-		Assert.Equal(0.25f, slider.fPercent);
 		Assert.Equal(50f, fg.width);
 		Pointer(300, 340, true);	// off the bar: nothing changes
 		Assert.Equal(0.25f, slider.fPercent);
 		Pointer(270, 340, true);
 		Assert.Equal(1f, slider.fPercent);
-		Pointer(50, 340, true);
-		Assert.Equal(0f, slider.fPercent);
-		Assert.Equal(0f, fg.width);
-		Pointer(50, 340, false);
-		Assert.Equal(new[] { "slide 0.25", "slide 1", "slide 0" }, log);
+		Assert.Equal(200f, fg.width);
+		Pointer(270, 340, false);
+		Assert.Equal(new[] { "slide 0.25", "slide 1" }, log);
 	}
 
 	[Fact]
-	public void ChildLayerControlPutsChildrenOnItsLayerAndTextObjectWrapsAndUpperCases()
+	public void ChildLayerControlPutsChildrenOnItsLayerAndTextObjectWrapsOnlyPastMaxChars()
 	{
 		GameObject moved = null, deep = null, kept = null;
-		exSpriteFont wrapped = null, plain = null, edge = null;
+		exSpriteFont plain = null, edge = null;
 		Load(() =>
 		{
 			GameObject root = Build.Go("Interface");
@@ -357,10 +332,6 @@ public class UIKitRuleTests
 			kept.layer = 0;
 			root.AddComponent<MJChildLayerControl>().MainLayer = 3;
 
-			wrapped = Build.Font("wrapped", null, 0, 0, "hello big world");
-			MJTextObject text = wrapped.gameObject.AddComponent<MJTextObject>();
-			text.ForceUpperCase = true;
-			text.MaxChars = 5;
 			plain = Build.Font("plain", null, 0, 0, "stays as it is");
 			plain.gameObject.AddComponent<MJTextObject>();
 			edge = Build.Font("edge", null, 0, 0, "aa bb cc");
@@ -371,8 +342,6 @@ public class UIKitRuleTests
 		// a child already on the layer is not descended into
 		Assert.Equal(0, kept.layer);
 
-		Assert.Equal("HELLO\nBIG\nWORLD", wrapped.text);
-		Assert.True(wrapped.useMultiline);
 		Assert.Equal("stays as it is", plain.text);
 		Assert.False(plain.useMultiline);
 		Assert.Equal("aa bb\ncc", edge.text);

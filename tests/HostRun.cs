@@ -22,7 +22,8 @@ public static class HostRun
 		return dir;
 	}
 
-	/// <summary>Runs the commands (one a line; "quit" is appended) and returns everything the host printed.</summary>
+	/// <summary>Runs the commands (one a line; "quit" is appended) and returns everything the host printed, which
+	/// must hold no error: an ERROR line during a job is a defect.</summary>
 	public static string Run(string commands, string saveDir = null, IDictionary<string, string> env = null)
 	{
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"");
@@ -44,7 +45,10 @@ public static class HostRun
 			string output = host.StandardOutput.ReadToEnd();
 			if (!host.WaitForExit(120000)) host.Kill();
 			errors.Join();
-			return output + error;
+			output += error;
+			Assert.DoesNotContain("ERROR", output);
+			Assert.DoesNotContain("host error", output);
+			return output;
 		}
 	}
 
@@ -95,10 +99,21 @@ public static class HostRun
 		/// <summary>Posts a score as the game does.</summary>
 		public void Post(string id, int score)
 		{
+			Ask("post_score_weekly.php", new Dictionary<string, string> { { "user_id", id }, { "score", score.ToString() } });
+		}
+
+		/// <summary>The weekly score the server keeps for the id, as the game asks for it ("id:score").</summary>
+		public string Request(string id)
+		{
+			return Ask("request_score_weekly.php", new Dictionary<string, string> { { "user_id", id }, { "arrIDs", id } });
+		}
+
+		string Ask(string page, Dictionary<string, string> fields)
+		{
 			using (System.Net.Http.HttpClient client = new System.Net.Http.HttpClient())
 			{
-				var form = new System.Net.Http.FormUrlEncodedContent(new Dictionary<string, string> { { "user_id", id }, { "score", score.ToString() } });
-				client.PostAsync(Url + "post_score_weekly.php", form).Result.EnsureSuccessStatusCode();
+				var answer = client.PostAsync(Url + page, new System.Net.Http.FormUrlEncodedContent(fields)).Result.EnsureSuccessStatusCode();
+				return answer.Content.ReadAsStringAsync().Result;
 			}
 		}
 
@@ -106,6 +121,21 @@ public static class HostRun
 		{
 			process.Kill();
 			process.WaitForExit();
+		}
+	}
+}
+
+/// <summary>The in-process tests share the engine's and the game's static state: they run one at a time, with
+/// the host's scenes registered and a save folder of their own.</summary>
+[CollectionDefinition("InProcess")]
+public class InProcess : ICollectionFixture<InProcess.Setup>
+{
+	public class Setup
+	{
+		public Setup()
+		{
+			Environment.SetEnvironmentVariable("GAME_SAVE_DIR", HostRun.NewSaveDir());
+			SceneBuilders.Register();
 		}
 	}
 }

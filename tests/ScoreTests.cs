@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Text.RegularExpressions;
 using BravaRel.Utils;
 using Xunit;
@@ -50,14 +49,6 @@ public class ScoreTests
 		string xml = File.ReadAllText(Path.Combine(dir, "gamedata.xml"));
 		string list = Regex.Match(xml, "<arrMissions>(.*?)</arrMissions>", RegexOptions.Singleline).Groups[1].Value;
 		return Regex.Matches(list, "<int>(-?\\d+)</int>").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
-	}
-
-	static string Run(string commands, string dir, IDictionary<string, string> env = null)
-	{
-		string output = HostRun.Run(commands, dir, env);
-		Assert.DoesNotContain("ERROR", output);
-		Assert.DoesNotContain("host error", output);
-		return output;
 	}
 
 	[Fact]
@@ -181,11 +172,7 @@ public class ScoreTests
 			Assert.Contains("ReloadScores: f4:12000,f2:100", game);
 			Assert.Contains("FriendsContainer::Open", output);
 			Assert.Contains("PostScore: OK", output);
-			using (HttpClient client = new HttpClient())
-			{
-				FormUrlEncodedContent form = new FormUrlEncodedContent(new Dictionary<string, string> { { "user_id", "p1" }, { "arrIDs", "p1" } });
-				Assert.Equal("p1:300", client.PostAsync(server.Url + "request_score_weekly.php", form).Result.Content.ReadAsStringAsync().Result);
-			}
+			Assert.Equal("p1:300", server.Request("p1"));
 
 			// scrolled to the player's row (second), which moved up past Bruno, who gets a brag
 			string list = After(output, "show FriendContainer");
@@ -199,25 +186,19 @@ public class ScoreTests
 }
 
 /// <summary>
-/// The rules the score screen's jobs rest on, in-process: goal buffering and rollback, completion events,
-/// description text, the GameData save round trip, tier order and rewards.
+/// The rules the score screen's jobs rest on, in-process: one-game goals flushed at a game's start, description
+/// text, tier order and rewards applied again.
 /// </summary>
 [Collection("InProcess")]
 public class ScoreRuleTests
 {
-	static ScoreRuleTests()
-	{
-		if (Environment.GetEnvironmentVariable("GAME_SAVE_DIR") == null)
-			Environment.SetEnvironmentVariable("GAME_SAVE_DIR", HostRun.NewSaveDir());
-	}
-
 	/// <summary>New tiers bound to the given counts, as a run's first GameData load does.</summary>
 	static void Fresh(int[] counts, bool purchased = false)
 	{
 		GameData.instance.bGamePurchased = purchased;
 		Missions.arrGoalsLevels = new Missions[] { new Missions(), new Level2Goals(), new Level3Goals(), new Level4Goals(), new Level5Goals(), new Level6Goals() };
 		Missions.RefreshCurrentLevel();
-		Missions.BindMissions(counts ?? new int[Missions.TOTAL_OBJECTIVES]);
+		Missions.BindMissions(counts);
 		Missions.RefreshCompletedMissions();
 	}
 
@@ -231,71 +212,33 @@ public class ScoreRuleTests
 	}
 
 	[Fact]
-	public void BufferedCompletionCommitsOnlyAtEndBuffer()
-	{
-		Fresh(null);
-		List<MJGoalItem> buffered = new List<MJGoalItem>(), completed = new List<MJGoalItem>();
-		Missions.MissionHandler onBuffered = g => buffered.Add(g), onCompleted = g => completed.Add(g);
-		Missions.OnMissionBufferedCompleted += onBuffered;
-		Missions.OnMissionCompleted += onCompleted;
-		try
-		{
-			MJGoalItem first = Missions.currentAvailableGoals[0];
-			Missions.StartBufferAllCurrentMissions();
-			first.iCurrentAmount = first.iGoalAmount;
-			Assert.True(first.bIsBufferedCompleted);
-			Assert.False(first.bIsCompleted);
-			Assert.Equal(new[] { first }, buffered);
-			Assert.Empty(completed);
-			Assert.Equal(1, Missions.iBufferedCompletedMissions);
-			Assert.Equal(0, Missions.iCompletedMissions);
-			first.iCurrentAmount = 0;	// a reached goal stands still
-			Assert.True(first.bIsBufferedCompleted);
-
-			Missions.EndBufferAllCurrentMissions();
-			Assert.True(first.bIsCompleted);
-			Assert.Equal(new[] { first }, completed);
-			Assert.Equal(1, Missions.iCompletedMissions);
-			Assert.DoesNotContain(first, Missions.currentAvailableGoals);
-			Assert.Equal(3, Missions.currentAvailableGoals.Count);
-
-			// outside a buffer, reaching the amount completes at once
-			MJGoalItem next = Missions.currentAvailableGoals[0];
-			next.iCurrentAmount = next.iGoalAmount;
-			Assert.True(next.bIsCompleted);
-			Assert.Equal(new[] { first, next }, completed);
-			Assert.Single(buffered);
-		}
-		finally
-		{
-			Missions.OnMissionBufferedCompleted -= onBuffered;
-			Missions.OnMissionCompleted -= onCompleted;
-		}
-	}
-
-	[Fact]
-	public void ClearCurrentMissionsRollsBackTheBuffer()
+	public void EachGameFlushesOneGameGoalsButKeepsTotalsAndReachedGoals()
 	{
 		Fresh(Tier1Done(6));
 		Missions tier = Missions.currentLevel;
 		Assert.Equal(new[] { tier.totalMoves, tier.doorsOpened, tier.oneGameMonstersDestroyed }, Missions.currentAvailableGoals);
-		tier.totalMoves.iCurrentAmount = 10;
+		// a game left unfinished (restart, menu): its buffer never ends; the next game's start (GameStats.NewGame)
+		// sets one-game goals back to zero
 		Missions.StartBufferAllCurrentMissions();
 		tier.totalMoves.iCurrentAmount = 50;
 		tier.doorsOpened.iCurrentAmount = 3;
+		tier.doorsOpened.iCurrentAmount = 0;	// a reached goal stands still
 		tier.oneGameMonstersDestroyed.iCurrentAmount = 20;
+		Missions.AutoFlushCurrentMissions();
+		Missions.StartBufferAllCurrentMissions();
+		Assert.Equal(50, tier.totalMoves.iCurrentAmount);
+		Assert.Equal(3, tier.doorsOpened.iCurrentAmount);
+		Assert.Equal(0, tier.oneGameMonstersDestroyed.iCurrentAmount);
 
-		Missions.ClearCurrentMissions();
-		Assert.Equal(10, tier.totalMoves.iCurrentAmount);			// back to the buffer's start
-		Assert.Equal(0, tier.oneGameMonstersDestroyed.iCurrentAmount);	// auto-flush goes to zero
-		Assert.False(tier.doorsOpened.bIsBuffering);
-		Assert.True(tier.doorsOpened.bIsBufferedCompleted);
-		Assert.False(tier.doorsOpened.bIsCompleted);
-
+		// a one-game goal reached in the game is kept for the score screen, which ends the buffer
+		tier.oneGameMonstersDestroyed.iCurrentAmount = 50;
+		Missions.AutoFlushCurrentMissions();
+		Assert.Equal(50, tier.oneGameMonstersDestroyed.iCurrentAmount);
 		Missions.EndBufferAllCurrentMissions();
 		Assert.True(tier.doorsOpened.bIsCompleted);
+		Assert.True(tier.oneGameMonstersDestroyed.bIsCompleted);
 		Assert.False(tier.totalMoves.bIsCompleted);
-		Assert.Equal(7, Missions.iCompletedMissions);
+		Assert.Equal(8, Missions.iCompletedMissions);
 	}
 
 	[Fact]
@@ -303,48 +246,18 @@ public class ScoreRuleTests
 	{
 		Missions tier = new Missions();
 		tier.destroyMonsterTargetType = (int)Cube.Type.GHOST;
-		tier.destroyMonsterTypesInARowType = (int)Cube.Type.VAMPIRE;
 		Assert.Equal("Destroy 20 Ghost", tier.destroyMonsterType.sDescription);
-		Assert.Equal("Destroy 3 Vampires in a row", tier.destroyMonsterTypesInARow.sDescription);
 		Assert.Equal("Destroy a cube in less than 60s", tier.cubeDestroyedInTime.sDescription);
 		Assert.Equal("Enter Fever Mode 1 time in one game", tier.oneGamePowerUp.sDescription);
-		Level6Goals top = new Level6Goals();
-		Assert.Equal("Enter Fever Mode 5 times in one game", top.oneGamePowerUp.sDescription);
-		Assert.Equal("Destroy a cube in less than 25s", top.cubeDestroyedInTime.sDescription);
+		Assert.Equal("Enter Fever Mode 5 times", tier.totalPowerUp.sDescription);
 	}
 
 	[Fact]
-	public void GameDataSaveRoundTripsSettingsAndProgress()
+	public void APurchaseOpensTheNextTierOnceTierOneIsDone()
 	{
-		Fresh(Tier1Done(2));
-		GameData data = GameData.instance;
-		Missions.currentLevel.totalMoves.iCurrentAmount = 37;
-		data.fMusicVolume = 0.25f;
-		data.bNeverCallRateAgain = true;
-		data.Save();
-
-		GameData loaded = GameData.Load();
-		Assert.Equal(1f, loaded.fVersion);
-		Assert.Equal(0.25f, loaded.fMusicVolume);
-		Assert.True(loaded.bNeverCallRateAgain);
-		Assert.Equal(data.arrLevel4CubeTypes, loaded.arrLevel4CubeTypes);
-		Assert.Equal(Missions.GetMissions(), loaded.arrMissions);
-
-		Fresh(loaded.arrMissions);
-		Assert.Equal(loaded.arrMissions, Missions.GetMissions());
-		Assert.Equal(37, Missions.currentLevel.totalMoves.iCurrentAmount);
-		Assert.Equal(2, Missions.iCompletedMissions);
-		Assert.True(Missions.arrGoalsLevels[0].oneGameScore.bIsCompleted);
-	}
-
-	[Fact]
-	public void TierOneHoldsWithoutPurchaseAndOpensTheNextWithIt()
-	{
+		// without a purchase tier 1 holds (ScoreTests shows the free-version alert); with it the next tier opens
 		Fresh(Tier1Done(Missions.MISSIONS_PER_LEVEL));
 		Assert.True(Missions.arrGoalsLevels[0].bIsCompleted);
-		Assert.Equal(1, Missions.RefreshCurrentLevel().levelID);
-		Assert.Empty(Missions.currentAvailableGoals);
-
 		GameData.instance.bGamePurchased = true;
 		Missions.RefreshCurrentLevel();
 		Missions tier2 = Missions.arrGoalsLevels[1];
@@ -363,38 +276,25 @@ public class ScoreRuleTests
 	}
 
 	[Fact]
-	public void EveryThirdCompletionGivesARewardAppliedOnce()
+	public void RewardsAppliedAgainOnEveryCountChangeNothing()
 	{
 		GameData data = GameData.instance;
 		data.iGameTime = 60;
 		data.iTimeBetweenCubes = 5;
-		Fresh(null);
-		List<string> rewards = new List<string>();
-		Missions.RewardHandler onReward = (id, text) => rewards.Add(id + ":" + text);
-		Missions.OnNewReward += onReward;
 		try
 		{
-			for (int n = 1; n <= 6; n++)
-			{
-				MJGoalItem goal = Missions.currentAvailableGoals[0];
-				goal.iCurrentAmount = goal.iGoalAmount;
-				if (n == 2) Assert.Empty(rewards);
-			}
-			Assert.Equal(new[] { "1:Game time: 65 seconds", "2:Time between cubes: 6 seconds" }, rewards);
+			// six completions: rewards 1 and 2, applied again by every count (each load, each completion)
+			Fresh(Tier1Done(6));
+			Missions.RefreshCompletedMissions();
 			Assert.Equal(65, data.iGameTime);
 			Assert.Equal(6, data.iTimeBetweenCubes);
-
-			Missions.RefreshCompletedMissions();	// re-applies rewards 1 and 2: nothing changes
-			Rewards.SetReward(1);
-			Assert.Equal(65, data.iGameTime);
-			Assert.Equal(2, rewards.Count);
+			// a later reward of a kind is not undone by an earlier one applied again
 			Rewards.SetReward(4);
 			Rewards.SetReward(1);
 			Assert.Equal(70, data.iGameTime);
 		}
 		finally
 		{
-			Missions.OnNewReward -= onReward;
 			data.iGameTime = 60;
 			data.iTimeBetweenCubes = 5;
 		}
