@@ -118,7 +118,8 @@ public class MJTextInput : MJBase {
             else
                 this._marker = string.Empty;
 
-            this.SetText();
+            // Only redraws the caret; input is read once a frame in Update.
+            this._textField.text = this.text + this._marker;
         }
     }
 

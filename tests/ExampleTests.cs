@@ -17,7 +17,7 @@ public class ExampleTests
 		// the slider's bar spans world x -100..100 at y 100: screen x 60..260, y 340
 		string output = HostRun.Run("wait 0.5\ndrag 160 160 20 400\nshow btnUnlockFullGame\nscene SceneExample\nwait 1\n" +
 			"drag 200 340 110 340\nshow sprBall\ndrag 110 340 40 340\nshow sprBall\n" +
-			"tap inputArea\nshow txtName\ntap 10 10\nshow txtName\ntap inputArea\ntype abc\ntap 10 10\nshow txtName\ntap txtName\nwait 0.4\nshow txtName");
+			"tap inputArea\nshow txtName\ntap 10 10\nshow txtName\ntap inputArea\ntype Hello World\ntap 10 10\nshow txtName\ntap txtName\nwait 0.4\nshow txtName");
 		Assert.Contains("AUDIO tap", After(output, "drag 160 160 20 400"));
 		string button = After(output, "show btnUnlockFullGame");
 		Assert.Contains("state-idle active=True", button);
@@ -29,7 +29,7 @@ public class ExampleTests
 
 		// opening clears the placeholder (the caret blinks at once); closing empty brings it back; typed text
 		// stays after closing, and reopening keeps it
-		Assert.Equal(new[] { "|", "Your name", "abc", "abc" }, Enumerable.Range(0, 4).Select(i => Texts(After(output, "show txtName", i), "txtName").Single()));
+		Assert.Equal(new[] { "|", "Your name", "Hello World", "Hello World" }, Enumerable.Range(0, 4).Select(i => Texts(After(output, "show txtName", i), "txtName").Single()));
 	}
 
 	[Fact]
