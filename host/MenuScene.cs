@@ -42,7 +42,7 @@ public static class MenuScene
 		// the options' content lies behind the hatch, which slides up to show it
 		menu.goConfig = Build.Add<ConfigView>("goOptions", m, 0, -120, 10);
 		Build.Font("txtOptions", menu.goConfig.transform, 0, 80, "Options");
-		Build.Font("txtCredits", menu.goConfig.transform, 0, 0, "Monster Cube by BravaRel");
+		Build.Font("txtCredits", menu.goConfig.transform, 0, 0, "This game by BravaRel");
 		menu.goHatch = Build.Go("goHatch", m, 0, 0, -100);
 		Build.Sprite("sprHatch", menu.goHatch.transform, 0, 0, w, h);
 		menu.btnConfig = Build.Button<MJUIToggleButton>("btnConfig", menu.goHatch.transform, w / 2 - 80, -h / 2 + 80, 120, 120);
@@ -66,7 +66,7 @@ public static class MenuScene
 
 		// the rating panel and the buy box come up over the menu; both are built hidden
 		RateThisGamePanel rate = Build.Add<RateThisGamePanel>("goRatePainel", m, 0, 0, -200);
-		MJTextObject rateText = Build.Font("txtRate", rate.transform, 0, 120, "Do you like Monster Cube? Please rate it").gameObject.AddComponent<MJTextObject>();
+		MJTextObject rateText = Build.Font("txtRate", rate.transform, 0, 120, "Do you like this game? Please rate it").gameObject.AddComponent<MJTextObject>();
 		rateText.ForceUpperCase = true;
 		rateText.MaxChars = 16;
 		rate.btnRate = Build.Button<MJUIButton>("btnRate", rate.transform, 0, -40, 320, 100);
@@ -88,7 +88,7 @@ public static class MenuScene
 		menu.goMobclixAndroidManager = Frames.MakePrefab(Build.Go("MobclixAndroidManager"));
 
 		GlassMenuController glass = Build.Add<GlassMenuController>("Glass", ui.transform, 0, h / 2 - 50, -50);
-		glass.transLogo = Build.Font("transLogo", glass.transform, 0, 0, "Monster Cube").transform;
+		glass.transLogo = Build.Font("transLogo", glass.transform, 0, 0, "The game").transform;
 		glass.transConnecting = Build.Font("transConnecting", glass.transform, 500, 0, "Connecting...").transform;
 		glass.transConnectFailed = Build.Font("transConnectFailed", glass.transform, 500, 0, "Connection failed").transform;
 

@@ -31,7 +31,7 @@ public class MenuTests
 		string menu = After(tenth, "show MainMenu");
 		Assert.Contains("text=\"1.234.567\"", menu);
 		Assert.Contains("goRatePainel active=True", menu);
-		Assert.Contains("txtRate active=True pos=(0, 120, 0) text=\"DO YOU LIKE\\nMONSTER CUBE?\\nPLEASE RATE IT\"", menu);
+		Assert.Contains("txtRate active=True pos=(0, 120, 0) text=\"DO YOU LIKE THIS\\nGAME? PLEASE RATE\\nIT\"", menu);
 		Assert.Contains("FLURRY LogEvent Home - Rate Never Click", tenth);
 		Assert.Contains("goRatePainel active=False", After(tenth, "show goRatePainel"));
 		Assert.Contains("<bNeverCallRateAgain>true</bNeverCallRateAgain>", File.ReadAllText(Path.Combine(dir, "gamedata.xml")));
