@@ -43,8 +43,8 @@ public class BulletsContainer : MJDisplayState
 	/// </summary>
 	private List<MJGoalItem> prevGoals;
 	/// <summary>
-	/// Slot numbers (1 to 3) already animated out, in completion order; never cleared here, so it
-	/// accumulates across completions.
+	/// Slot numbers (1 to 3) already animated out, in completion order; it accumulates across
+	/// completions and starts empty each time the panel comes in.
 	/// </summary>
 	List<int> arrBulletsRemoved;
 	
@@ -439,6 +439,8 @@ public class BulletsContainer : MJDisplayState
 	{
 		try
 		{	
+			_bClosed = false;
+			arrBulletsRemoved = new List<int>();
 			ResetPositions();
 			
 			// GetGoals already shows the alert on empty; this check only stops the animation.

@@ -47,6 +47,13 @@ public class FastTests : MonoBehaviour {
 		Debug.Log(Missions.iCompletedMissions);
 	}
 	
+	void OnDestroy()
+	{
+		Missions.OnNewReward 				-= HandleMissionsOnNewReward;
+		Missions.OnMissionCompleted 		-= HandleMissionsOnMissionCompleted;
+		Missions.OnMissionBufferedCompleted -= HandleMissionsOnMissionBufferedCompleted;
+	}
+	
 	void HandleMissionsOnMissionBufferedCompleted (BravaRel.Utils.MJGoalItem pGoal)
 	{
 		Debug.Log("HandleMissionsOnMissionBufferedCompleted: " + pGoal.sDescription);

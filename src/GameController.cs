@@ -149,10 +149,11 @@ public class GameController : MonoBehaviour {
         Vector3 pot2 = v3StartCamPosition;
         pot2.y -= pAmout;
         HOTween.Kill(cubesCamera.transform);
-        // Up and down twice, so the shake lasts four times pTime.
+        // Up, down and back twice, so the shake lasts six times pTime and ends where it began.
         Sequence seq = new Sequence(new SequenceParms().Loops(2));
-        seq.Append(HOTween.To(cubesCamera.transform, pTime, new TweenParms().Prop("position", pot1)));
-        seq.Append(HOTween.To(cubesCamera.transform, pTime, new TweenParms().Prop("position", pot2)));
+        seq.Append(HOTween.To(cubesCamera.transform, pTime, new TweenParms().Prop("localPosition", pot1)));
+        seq.Append(HOTween.To(cubesCamera.transform, pTime, new TweenParms().Prop("localPosition", pot2)));
+        seq.Append(HOTween.To(cubesCamera.transform, pTime, new TweenParms().Prop("localPosition", v3StartCamPosition)));
         seq.Play();
     }
 

@@ -15,7 +15,6 @@ using System;
 public class GameStats : MJPersists<GameStats> {
 	
 	public int iTotalScore_LT = 0;
-	[XmlIgnore]
 	public int iHighestScoreOnline_LT = 0;
 	public int iHighestScoreOffline_LT = 0;
 	
@@ -25,7 +24,7 @@ public class GameStats : MJPersists<GameStats> {
 	public int iCubesDestroyed_LT = 0;
 	[XmlArray("arrMonstersDestroyedByType")]
 	[XmlArrayItem("Monsters")]
-	public List<int> arrMonsterDestroyedByType_LT = new List<int>{0,0,0,0,0,0,0,0};
+	public int[] arrMonsterDestroyedByType_LT = new int[]{0,0,0,0,0,0,0,0};
 	public int iBiggestMatch_LT = 0;
 	public int iBiggestCombo_LT = 0;
 	public int iDoorsOpen_LT = 0;
@@ -177,7 +176,7 @@ public class GameStats : MJPersists<GameStats> {
 	/// </summary>
 	public GameStats ()
 	{
-		arrMonsterDestroyedByType_LT = new List<int>	{	0,0,0,0,0,0,0,0	};
+		arrMonsterDestroyedByType_LT = new int[]	{	0,0,0,0,0,0,0,0	};
 		arrMonsterDestroyed_AG = new Dictionary<Cube.Type, int>();
 		arrCubesTime_AG = new List<float>();
 	}
@@ -279,6 +278,7 @@ public class GameStats : MJPersists<GameStats> {
 		bNewBestfAPM_AG = false; //apm
 		
 		bMakeMatchesInFeverMode = false; //set this to true if the player make a match in feverm ode.
+		bUsedFeverModInGame = false;
 		
 		NewCube();
 		
@@ -518,8 +518,8 @@ public class GameStats : MJPersists<GameStats> {
 			bNewBestiFeverActivated_AG = true;
 		}
 		
-		//faster avarege monster destroyed
-		if(fAverageCubeTime_AG < fAverageCubeTime_LT) {
+		//faster avarege monster destroyed; a lifetime 0 means no cube was ever finished
+		if(iCubesDestroyed_AG > 0 && (fAverageCubeTime_LT == 0 || fAverageCubeTime_AG < fAverageCubeTime_LT)) {
 			fAverageCubeTime_LT = fAverageCubeTime_AG;
 			bNewBestfAverageCubeTime_AG = true;
 		}
@@ -539,8 +539,8 @@ public class GameStats : MJPersists<GameStats> {
 			bNewBestiCubesDestroyed_AG = true;
 		}
 		
-		// Same as the average: a lifetime fastest of 0 is never beaten by a positive time.
-		if(fFastestCube_AG < fFastestCube_LT) {
+		// Same as the average: only a game with a finished cube counts, and it beats a lifetime 0.
+		if(iCubesDestroyed_AG > 0 && (fFastestCube_LT == 0 || fFastestCube_AG < fFastestCube_LT)) {
 			fFastestCube_LT = fFastestCube_AG;
 			bNewBestfFastestCube_AG = true;
 		}
@@ -779,7 +779,7 @@ public class GameStats : MJPersists<GameStats> {
 		}
 		
 		//only make n cubes match
-		if(iLastMatchSize >= Missions.currentLevel.make3MatchesOfNMonsters.iGoalAmount) {
+		if(LTotalmatchAmount >= Missions.currentLevel.make3MatchesOfNMonsters.iGoalAmount) {
 			iSameMatchCount ++;
 			
 			
@@ -794,8 +794,8 @@ public class GameStats : MJPersists<GameStats> {
 			
 			
 		}else {
-			// A smaller previous match restarts the count at 1, counting the current match.
-			iSameMatchCount = 1;
+			// A smaller match ends the row.
+			iSameMatchCount = 0;
 		}
 		
 		iLastMatchSize = LTotalmatchAmount;
@@ -818,22 +818,25 @@ public class GameStats : MJPersists<GameStats> {
 	
 	private void CheckDailyBonus() {
 		
+		// Days since 1 January of year 1, so the days compare across month ends.
+		int LToday = (int)(DateTime.Now.Ticks / TimeSpan.TicksPerDay);
+		
 		// A zero day means no stored play yet, so the streak starts at 0 instead of being
 		// compared.
 		if(iLastDayPlayed_LT == 0) {
-			iLastDayPlayed_LT = DateTime.Now.Day;
+			iLastDayPlayed_LT = LToday;
 			iDaysInARow_LT = 0;
 		}else {
 			
-			// Compares day-of-month only: the 1st after the 31st gives -30 and resets the streak,
-			// and two plays on the same day give 0 and also reset it.
-			if(DateTime.Now.Day - iLastDayPlayed_LT == 1) {
+			// The day after the last play adds one, another play the same day keeps the streak,
+			// a missed day resets it.
+			if(LToday - iLastDayPlayed_LT == 1) {
 				iDaysInARow_LT ++;
-			}else {
+			}else if(LToday != iLastDayPlayed_LT) {
 				iDaysInARow_LT = 0;
 			}
 			
-			iLastDayPlayed_LT = DateTime.Now.Day;
+			iLastDayPlayed_LT = LToday;
 		}
 	}
 	

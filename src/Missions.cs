@@ -446,10 +446,10 @@ public class Missions : MJBaseGoalsManager<Missions>
 			}
 			// Free players are held on the first tier even when it is completed.
 			if(!GameData.instance.bGamePurchased)
-				return arrGoalsLevels[0];
+				return _currentLevel = arrGoalsLevels[0];
 		}
 		// With every tier completed, the last tier stays current.
-		return arrGoalsLevels[5];
+		return _currentLevel = arrGoalsLevels[5];
 	}
 	
 	/// <summary>

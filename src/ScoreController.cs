@@ -233,39 +233,39 @@ public class ScoreController : MonoBehaviour
 		this.dispMatches.DisplayValue(GameStats.instance.iMatchCount_AG, fDelay, fLengthItem, GameStats.instance.bNewBestiMatchCount_AG);
         fDelay += fNewDelay;
 		
-		bIsBest = GameStats.instance.bNewBestiBiggestMatch_AG;		
+		bIsBest |= GameStats.instance.bNewBestiBiggestMatch_AG;		
 		this.dispBiggestMatches.DisplayValue(GameStats.instance.iBiggestMatch_AG, fDelay, fLengthItem, GameStats.instance.bNewBestiBiggestMatch_AG);
         fDelay += fNewDelay;
 		
-		bIsBest = GameStats.instance.bNewBestiBiggestCombo_AG;		
+		bIsBest |= GameStats.instance.bNewBestiBiggestCombo_AG;		
 		this.dispBiggestCombo.DisplayValue(GameStats.instance.iBiggestCombo_AG, fDelay, fLengthItem, GameStats.instance.bNewBestiBiggestCombo_AG);
         fDelay += fNewDelay;
 		
-		bIsBest = GameStats.instance.bNewBestiFeverActivated_AG;
+		bIsBest |= GameStats.instance.bNewBestiFeverActivated_AG;
 		this.dispFeverActivated.DisplayValue(GameStats.instance.iFeverActivated_AG, fDelay, fLengthItem, GameStats.instance.bNewBestiFeverActivated_AG);
         fDelay += fNewDelay;
 		
-		bIsBest = GameStats.instance.bNewBestfAverageCubeTime_AG;		
+		bIsBest |= GameStats.instance.bNewBestfAverageCubeTime_AG;		
 		this.dispAverageTime.DisplayValue(GameStats.instance.fAverageCubeTime_AG, fDelay, fLengthItem, GameStats.instance.bNewBestfAverageCubeTime_AG);
         fDelay += fNewDelay;
 		
-		bIsBest = GameStats.instance.bNewBestiTotalMoves_AG;		
+		bIsBest |= GameStats.instance.bNewBestiTotalMoves_AG;		
 		this.dispMoves.DisplayValue(GameStats.instance.iTotalMoves_AG, fDelay, fLengthItem, GameStats.instance.bNewBestiTotalMoves_AG);
         fDelay += fNewDelay;
 		
-		bIsBest = GameStats.instance.bNewBestiMonstersDestroyed_AG;		
+		bIsBest |= GameStats.instance.bNewBestiMonstersDestroyed_AG;		
 		this.dispPiecesDestroyed.DisplayValue(GameStats.instance.iMonstersDestroyed_AG, fDelay, fLengthItem, GameStats.instance.bNewBestiMonstersDestroyed_AG);
         fDelay += fNewDelay;
 		
-		bIsBest = GameStats.instance.bNewBestiCubesDestroyed_AG;		
+		bIsBest |= GameStats.instance.bNewBestiCubesDestroyed_AG;		
 		this.dispCubesDestroyed.DisplayValue(GameStats.instance.iCubesDestroyed_AG, fDelay, fLengthItem, GameStats.instance.bNewBestiCubesDestroyed_AG);
         fDelay += fNewDelay;
 		
-		bIsBest = GameStats.instance.bNewBestfFastestCube_AG;
+		bIsBest |= GameStats.instance.bNewBestfFastestCube_AG;
 		this.dispTopSpeed.DisplayValue(GameStats.instance.fFastestCube_AG, fDelay, fLengthItem, GameStats.instance.bNewBestfFastestCube_AG);
         fDelay += fNewDelay;
 		
-		bIsBest = GameStats.instance.bNewBestfAPM_AG;		
+		bIsBest |= GameStats.instance.bNewBestfAPM_AG;		
 		this.dispAPM.DisplayValue(GameStats.instance.fAPM_AG, fDelay, fLengthItem, GameStats.instance.bNewBestfAPM_AG);
         fDelay += fNewDelay;
 		

@@ -397,4 +397,60 @@ public class GameplayRuleTests
 			Global.bIsPaused = false;
 		}
 	}
+
+	[Fact]
+	public void StatsKeepLifetimeBestsFeverPerGameAndMatchRowsInARow()
+	{
+		GameData data = GameData.instance;
+		bool tutorial = data.bShowTutorial, purchased = data.bGamePurchased;
+		data.bShowTutorial = false;
+		data.bGamePurchased = false;
+		Global.bIsPaused = false;
+		try
+		{
+			Missions.arrGoalsLevels = new Missions[] { new Missions(), new Level2Goals(), new Level3Goals(), new Level4Goals(), new Level5Goals(), new Level6Goals() };
+			Missions.RefreshCurrentLevel();
+			Missions.BindMissions(new int[Missions.TOTAL_OBJECTIVES]);
+			Frames.Start("SceneGameplay");
+			Frames.Step();
+			GameStats stats = GameStats.instance;
+			Missions tier = Missions.currentLevel;
+			stats.fFastestCube_LT = stats.fAverageCubeTime_LT = 0;
+
+			// the first finished cube sets the lifetime fastest and average; a game without one keeps them
+			stats.NewGame();
+			stats.EndCube(12f);
+			stats.EndGame();
+			Assert.Equal(12f, stats.fFastestCube_LT);
+			Assert.Equal(12f, stats.fAverageCubeTime_LT);
+			Assert.True(stats.bNewBestfFastestCube_AG && stats.bNewBestfAverageCubeTime_AG);
+			stats.NewGame();
+			stats.EndGame();
+			Assert.Equal(12f, stats.fFastestCube_LT);
+			Assert.False(stats.bNewBestfFastestCube_AG);
+
+			// fever used in an earlier game does not count for a later game without it
+			stats.UseFever();
+			stats.NewGame();
+			stats.EndGame();
+			Assert.Equal(0, tier.dontMakeAnyMatchesInsideFeverMode.iCurrentAmount);
+
+			// three matches of 4+ in a row: two, then a smaller one, break the row
+			List<Cube> pieces = Enumerable.Range(0, 4).Select(i => GameObject.CreatePrimitive(PrimitiveType.Cube).AddComponent<Cube>()).ToList();
+			pieces.ForEach(p => p.SetType(Cube.Type.GHOST));
+			stats.iSameMatchCount = 0;
+			stats.NewGame();
+			foreach (int size in new[] { 4, 4, 3 })
+				stats.AddMatch(pieces.Take(size).ToList());
+			Assert.Equal(0, tier.make3MatchesOfNMonsters.iCurrentAmount);
+			foreach (int size in new[] { 4, 4, 4 })
+				stats.AddMatch(pieces.Take(size).ToList());
+			Assert.Equal(tier.make3MatchesOfNMonsters.iGoalAmount, tier.make3MatchesOfNMonsters.iCurrentAmount);
+		}
+		finally
+		{
+			data.bShowTutorial = tutorial;
+			data.bGamePurchased = purchased;
+		}
+	}
 }

@@ -129,10 +129,16 @@ public class ScoreTests
 	public void SavesComeBackOnTheNextStartAndOldVersionsReset()
 	{
 		string dir = SaveDir(6, 6, 198, 7, 2);
-		DateTime yesterday = DateTime.Now.AddDays(-1);
-		File.WriteAllText(Path.Combine(dir, "gamestats.xml"), "<GameStats><iDaysInARow_LT>2</iDaysInARow_LT><iLastDayPlayed_LT>" + yesterday.Day + "</iLastDayPlayed_LT></GameStats>");
+		// the last play yesterday (days since 1 January of year 1), and monsters destroyed by type so far
+		int today = (int)(DateTime.Now.Ticks / TimeSpan.TicksPerDay);
+		File.WriteAllText(Path.Combine(dir, "gamestats.xml"), "<GameStats><iDaysInARow_LT>2</iDaysInARow_LT><iLastDayPlayed_LT>" + (today - 1) +
+			"</iLastDayPlayed_LT><arrMonstersDestroyedByType>" + string.Concat(Enumerable.Range(1, 8).Select(n => "<Monsters>" + n + "</Monsters>")) + "</arrMonstersDestroyedByType></GameStats>");
 		Run(Play + "tap btnPause\nwait 1\ntap btnSound\ntap btnPause\nwait 1\n" + Match + "wait 66", dir);
-		Assert.Equal(DateTime.Now.Day - yesterday.Day == 1 ? "3" : "0", Saved(dir, "gamestats.xml", "iDaysInARow_LT"));
+		Assert.Equal("3", Saved(dir, "gamestats.xml", "iDaysInARow_LT"));
+		// the eight saved counts, the match's three added to its type's
+		int[] byType = Regex.Matches(File.ReadAllText(Path.Combine(dir, "gamestats.xml")), "<Monsters>(\\d+)</Monsters>").Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+		Assert.Equal(8, byType.Length);
+		Assert.Equal(36 + 3, byType.Sum());
 
 		string output = Run("seed 1\nwait 0.5\nshow txtHighscore\ntap btnPlayOffline\nwait 3\ntap btnPause\nwait 1\nshow missionsContainer\ntap btnPause\nwait 1\n" +
 			TwoMoves + "wait 68\nshow StatsContainer", dir);
@@ -140,8 +146,9 @@ public class ScoreTests
 		Assert.Contains("AUDIO tap volume=0 pitch=1", After(output, "tap btnPlayOffline"));
 		Assert.Equal(new[] { "Destroy 50 Monsters in one game", "Enter Fever Mode 5 times", "Make 30 matches with 5+ Monsters" },
 			Texts(After(output, "show missionsContainer"), "txtBullet\\d"));
-		// the lifetime records came back: a smaller game sets none
+		// the lifetime records came back: a smaller game sets none; a second start the same day keeps the streak
 		Assert.DoesNotContain("goBest active=True", After(output, "show StatsContainer"));
+		Assert.Equal("3", Saved(dir, "gamestats.xml", "iDaysInARow_LT"));
 
 		// a save older than the last compatible version: fresh stats, and the next save carries the version
 		dir = HostRun.NewSaveDir();
@@ -181,6 +188,9 @@ public class ScoreTests
 				.Select(m => new { y = int.Parse(m.Groups[1].Value), text = m.Groups[2].Value + " " + m.Groups[3].Value + " " + m.Groups[4].Value + " " + m.Groups[5].Value })
 				.OrderByDescending(r => r.y).Select(r => r.text);
 			Assert.Equal(new[] { "1 Davi 12000 False", "2 Player One 300 False", "2 Bruno 100 True", " Ana  False", " Carla  False" }, rows);
+
+			// the online best is kept: the next start shows it
+			Assert.Contains("text=\"300\"", After(Run("wait 0.5\nshow txtHighscore", dir), "show txtHighscore"));
 		}
 	}
 }
