@@ -23,7 +23,7 @@ public static class ExampleScene
 		field.gameObject.layer = Build.Interface;
 		MJTextInput input = field.gameObject.AddComponent<MJTextInput>();
 		input.textArea = new Vector3(200, 40, 1);
-		input.maxLength = 16;	// typed characters are taken while the text stays within it (the default -1 takes none)
+		input.maxLength = 16;	// typed characters are taken while the text stays within it (the default -1 sets no limit)
 
 		Build.Add<FastTests>("FastTests");
 	}

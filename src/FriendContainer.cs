@@ -283,8 +283,8 @@ public class FriendContainer : ScrollableContainer
 
 		if (Input.GetKeyDown (KeyCode.A) )
 		{
-			int i = UnityEngine.Random.Range(1,10);
-			int j = UnityEngine.Random.Range(1,10);
+			int i = UnityEngine.Random.Range(1,arrFriendsCreated.Count+1);
+			int j = UnityEngine.Random.Range(1,arrFriendsCreated.Count+1);
 			
 			Debug.Log("Swaping: " + i +", " + j);
 			SwapItems(i,j);

@@ -22,13 +22,12 @@ public class MJChildLayerControl : MonoBehaviour
 		for(int i = 0; i < size; i++)
 		{
 			child = pTarget.transform.GetChild(i).gameObject;
-			// A child already on the layer is not descended into, so grandchildren on other layers
-			// are left as they are.
+			// Every child is descended into, also one already on the layer.
 			if(child.layer != MainLayer)
 			{
 				child.layer = MainLayer;
-				SetDeephLayer(child);
 			}
+			SetDeephLayer(child);
 		}
 	}
 	

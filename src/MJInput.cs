@@ -145,11 +145,12 @@ public class MJInput : MonoBehaviour
 	
 	
 	/// <summary>
-	/// With childrenFlow only the descendants are unregistered; the target itself keeps its
-	/// callback.
+	/// With childrenFlow the callback is unregistered from the target and every descendant, as
+	/// AddListener registered it.
 	/// </summary>
 	public static void RemoveListener (EventType eventType, GameObject target, ListenerInputHandler callback, bool childrenFlow) {
 		if (childrenFlow) {
+			MJInput.RemoveListener (eventType, target, callback);
 			foreach (Transform child in target.transform) {
 				MJInput.RemoveListener (eventType, child.gameObject, callback);
 				MJInput.RemoveListener (eventType, child.gameObject, callback, true);
@@ -308,9 +309,8 @@ public class MJInput : MonoBehaviour
 			deltaPosition = Vector3.zero;	
 		}
 		
-		// The previous position comes from currentPosition, the value stored by the last call,
-		// before this frame's mouse position is read.
-		_prevInputPosition = currentPosition;
+		// The next call measures its delta from this call's position.
+		_prevInputPosition = Input.mousePosition;
 		currentPosition = Input.mousePosition;	
 	}
 	

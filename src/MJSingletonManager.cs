@@ -205,12 +205,11 @@ public class MJSingletonManager : MonoBehaviour
 				if(persist)		DontDestroyOnLoad( singletonObject );
 			}
 			 
-			// Registered once per type; later calls reuse the stored object even if it has since
-			// been destroyed.
-			if( !instance.singletonsMap.ContainsKey(typeof(T)) )
+			// Registered once per type, and again when the stored object has since been destroyed.
+			if( !instance.singletonsMap.ContainsKey(typeof(T)) || instance.singletonsMap[typeof(T)] == null )
 			{
 				singletonGameObjects.Add( singletonObject );				
-				instance.singletonsMap.Add(typeof(T), singletonObject);
+				instance.singletonsMap[typeof(T)] = singletonObject;
 			}		
 		}
 

@@ -125,9 +125,8 @@ public class MJTextInput : MJBase {
 
     protected void SetText()
     {
-        // Device text is accepted only while shorter than maxLength, so with the default -1
-        // keyboard text is never copied.
-        if (!Application.isEditor && this._keyboard != null && this._keyboard.text.Length < this.maxLength)
+        // Device text is accepted only while shorter than maxLength; the default -1 sets no limit.
+        if (!Application.isEditor && this._keyboard != null && (this.maxLength < 0 || this._keyboard.text.Length < this.maxLength))
         {
             this._text = this._keyboard.text;
         }
@@ -152,8 +151,8 @@ public class MJTextInput : MJBase {
         else if (Input.inputString != "\b" && Input.inputString.Length > 0)
         {
             string nextText = this._text + Input.inputString.Substring(0, 1);
-            // Allows at most maxLength characters; with -1 nothing can be typed.
-            if (nextText.Length < this.maxLength + 1)
+            // Allows at most maxLength characters; with -1 any number.
+            if (this.maxLength < 0 || nextText.Length < this.maxLength + 1)
             {
                 this._text = this._text + Input.inputString.Substring(0, 1);
             }

@@ -30,8 +30,7 @@ public class MJUIButton : MJDisplayStateContainer {
 		}
 		set {
 			_disabled = value;
-			// Switches to the disabled visual whatever the value set, even false.
-			GoToState(stateDisabled);
+			GoToState(value ? stateDisabled : stateIdle);
 		}
 	}
 	

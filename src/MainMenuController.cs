@@ -399,6 +399,11 @@ public class MainMenuController : MonoBehaviour {
 		
 		// remove the timeout call and look if the results are fine
 		CancelInvoke("TimeOut");
+		// A failed request shows the connection error, as the timeout does.
+		if (www.error != null) {
+			TimeOut();
+			yield break;
+		}
 		UnlockScreen();
 		
 		Debug.Log(www.text);

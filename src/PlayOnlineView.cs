@@ -18,8 +18,7 @@ public class PlayOnlineView : MonoBehaviour {
 	public GameObject	goConnectMetter;
 
 	/// <summary>
-	/// Handlers are added each time the panel is shown and never removed before OnDestroy, so
-	/// showing it twice adds each handler twice.
+	/// Handlers are added each time the panel is shown and removed when it is hidden.
 	/// </summary>
 	public void OnBecomeVisible() {
 		btnPlay.OnRelease += HandleBtnPlayOnRelease;
@@ -46,5 +45,7 @@ public class PlayOnlineView : MonoBehaviour {
 	}
 	
 	public void OnBecomeInvisible() {
+		btnPlay.OnRelease -= HandleBtnPlayOnRelease;
+		btnUnlock.OnRelease -= HandleBtnUnlockOnRelease;
 	}
 }

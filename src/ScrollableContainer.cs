@@ -94,7 +94,7 @@ public class ScrollableContainer : MonoBehaviour {
 	public virtual void doUpdate() {
 		bool bDragging = Input.GetMouseButton(0) && IsUnderThisPanel(MJInput.instance.currentSelectedObject);
 		
-		// The first frame of a drag is skipped: MJInput's delta then still measures from the last touch.
+		// The first frame of a drag only starts it: MJInput's delta is zero on the press.
 		if (bDragging && _bWasDragging) {
 			fDeltaY = MJInput.instance.deltaPosition.y;
 		}

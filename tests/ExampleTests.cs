@@ -123,17 +123,22 @@ public class UIKitRuleTests
 			MJInput.AddListener(type, pad, e => log.Add(type + " " + e.target.name), true);
 		MJInput.AddListener(MJInput.EventType.PRESS, pad, press, true);
 		MJInput.AddListener(MJInput.EventType.PRESS, hidden, press, false);
+		List<string> deltas = new List<string>();
+		MJInput.AddListener(MJInput.EventType.MOVE, child, e => deltas.Add(e.deltaPosition.x + "," + e.deltaPosition.y), false);
 
-		// a tap with a move on the child: press, move, release and swipe reach the child's listeners
+		// a drag on the child: press, moves, release and swipe reach the child's listeners; each move carries
+		// one frame's movement, none the press's
 		Pointer(110, 340, true); log.Clear();
 		Pointer(120, 345, true);
-		Pointer(120, 345, false);
-		Assert.Equal(new[] { "MOVE PadChild", "RELEASE PadChild", "SWIPE PadChild" }, log);
+		Pointer(125, 348, true);
+		Pointer(128, 350, false);
+		Assert.Equal(new[] { "MOVE PadChild", "MOVE PadChild", "RELEASE PadChild", "SWIPE PadChild" }, log);
+		Assert.Equal(new[] { "10,5", "5,3" }, deltas);
 		// pressed on the pad and released over another object: release out (and the swipe) to the pad
 		log.Clear();
 		Pointer(110, 240, true);
 		Pointer(240, 240, true);
-		Pointer(240, 240, false);
+		Pointer(250, 240, false);
 		Assert.Equal("PRESS Pad", log[0]);
 		Assert.Contains("MOVE Pad", log);
 		Assert.Equal(new[] { "RELEASE_OUT Pad", "SWIPE Pad" }, log.Skip(log.Count - 2));
@@ -142,13 +147,13 @@ public class UIKitRuleTests
 		Pointer(240, 90, true);
 		Pointer(240, 90, false);
 		Assert.Empty(log);
-		// removing with childrenFlow unregisters the children only
+		// removing with childrenFlow unregisters the target and its children
 		MJInput.RemoveListener(MJInput.EventType.PRESS, pad, press, true);
 		Pointer(110, 340, true);
 		Pointer(110, 340, false);
 		Pointer(110, 240, true);
 		Pointer(110, 240, false);
-		Assert.Equal(new[] { "PRESS Pad" }, log.Where(l => l.StartsWith("PRESS")));
+		Assert.Empty(log.Where(l => l.StartsWith("PRESS")));
 	}
 
 	[Fact]
@@ -184,6 +189,31 @@ public class UIKitRuleTests
 		Assert.False(toggle.selected);
 		Assert.True(toggle.stateIdle.active);
 		Assert.False(toggle.stateActivated.active);
+
+		// disabled hides the idle state; enabled again shows it
+		button.disabled = true;
+		Assert.False(button.stateIdle.active);
+		button.disabled = false;
+		Assert.True(button.stateIdle.active);
+	}
+
+	[Fact]
+	public void TextInputWithTheDefaultMaxLengthTakesWhatIsTyped()
+	{
+		MJTextInput input = null;
+		Load(() =>
+		{
+			exSpriteFont field = Build.Font("txtName", null, 0, 0, "Your name");
+			field.gameObject.layer = Build.Interface;
+			input = field.gameObject.AddComponent<MJTextInput>();
+		});
+		input.Open();
+		foreach (string typed in new[] { "H", "i" })
+		{
+			Input.SetInputString(typed);
+			Frames.Step();
+		}
+		Assert.Equal("Hi", input.text);
 	}
 
 	[Fact]
@@ -260,6 +290,15 @@ public class UIKitRuleTests
 			Assert.Equal(new[] { "OnPreLoadStart UIKit.B", "OnTransitionOut controller", "OnTransitionOutComplete controller",
 				"OnSceneLoadStart UIKit.B", "build UIKit.B", "Start UIKit.B", "OnSceneLoadComplete UIKit.B", "OnTransitionIn controller",
 				"loaded UIKit.B", "OnTransitionInComplete controller" }, log);
+
+			// a pre-loading scene left blank (as the inspector leaves it) loads the target directly
+			log.Clear();
+			flow.preLoadingSceneName = "";
+			controller.LoadScene("UIKit.A");
+			Frames.Run(0.2f);
+			Assert.Equal(new[] { "OnPreLoadStart UIKit.A", "OnTransitionOut controller", "OnTransitionOutComplete controller",
+				"OnSceneLoadStart UIKit.A", "build UIKit.A", "Start UIKit.A", "OnSceneLoadComplete UIKit.A", "OnTransitionIn controller",
+				"loaded UIKit.A", "OnTransitionInComplete controller" }, log);
 
 			// a pre-loading scene loads first, then the target
 			log.Clear();
@@ -339,8 +378,8 @@ public class UIKitRuleTests
 		});
 		Assert.Equal(Build.Interface, moved.layer);
 		Assert.Equal(Build.Interface, deep.layer);
-		// a child already on the layer is not descended into
-		Assert.Equal(0, kept.layer);
+		// a child already on the layer is descended into too
+		Assert.Equal(Build.Interface, kept.layer);
 
 		Assert.Equal("stays as it is", plain.text);
 		Assert.False(plain.useMultiline);

@@ -89,7 +89,8 @@ public class MenuTests
 			Assert.Contains("transLogo active=True pos=(0, 0, 0)", After(output, "show Glass", 1));
 			Assert.Equal(5, Texts(After(output, "show goItemsContainer", 1), "fntName").Length);
 
-			Assert.Contains("FLURRY LogEvent Home - Play Online - Play Click", output);
+			// shown three times, the panel's play button loads the game once
+			Assert.Single(Regex.Matches(output, "Home - Play Online - Play Click"));
 			Assert.Contains("FLURRY LogEvent Gameplay True", After(output, "wait 0.5", 1));
 		}
 	}
@@ -97,15 +98,12 @@ public class MenuTests
 	[Fact]
 	public void PlayOnlineWithoutServerOrSignIn()
 	{
-		// server stopped: the list comes without scores, all invites
+		// server stopped: the request fails as a timeout does, no list, the menu unlocked
 		string dir = HostRun.NewSaveDir();
-		string output = HostRun.Run("wait 0.5\ntap btnPlayOnline\nwait 2\nshow goItemsContainer", dir, Online(dir, "http://127.0.0.1:9/"));
-		string list = After(output, "show goItemsContainer");
-		string[] names = Texts(list, "fntName");
-		Assert.Equal("Player One", names[0]);	// after the friends with a score: none
-		Assert.Equal(new[] { "Ana", "Bruno", "Carla", "Davi" }, names.Skip(1).OrderBy(n => n).ToArray());
-		Assert.Equal(5, Regex.Matches(list, "goInvite active=True").Count);
-		Assert.All(Texts(list, "fntRank"), r => Assert.Equal("", r));
+		string output = HostRun.Run("wait 0.5\ntap btnPlayOnline\nwait 2\nshow goItemsContainer\nshow Glass\nshow goLock", dir, Online(dir, "http://127.0.0.1:9/"));
+		Assert.DoesNotContain("FriendRow", After(output, "show goItemsContainer"));
+		Assert.Contains("transConnectFailed active=True pos=(0, 0, 0)", After(output, "show Glass"));
+		Assert.Contains("goLock active=False", After(output, "show goLock"));
 
 		// no sign-in file: connection failed, the menu unlocked
 		dir = HostRun.NewSaveDir();

@@ -74,12 +74,13 @@ namespace UnityEngine
 	}
 
 	// the request is done synchronously when the WWW is made; a coroutine yielding it resumes the next frame;
-	// text is the body, or "" when the request fails
+	// text is the body, or "" when the request fails; error is null, or what failed
 	public sealed class WWW
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(3) };
 
 		public string text { get; private set; }
+		public string error { get; private set; }
 
 		public WWW(string url, WWWForm form)
 		{
@@ -90,8 +91,9 @@ namespace UnityEngine
 				using (HttpResponseMessage response = client.Send(request))
 				using (StreamReader reader = new StreamReader(response.Content.ReadAsStream()))
 					if (response.IsSuccessStatusCode) text = reader.ReadToEnd();
+					else error = (int)response.StatusCode + " " + response.ReasonPhrase;
 			}
-			catch (Exception) { }	// refused, unreachable or timed out: text stays empty
+			catch (Exception e) { error = e.Message; }	// refused, unreachable or timed out: text stays empty
 		}
 	}
 

@@ -192,10 +192,10 @@ namespace BravaRel.FlowAPI
 			_bLoadingPreLoadScene = true;
 			_bLoadingTargetScene = false;
 			
-			// Without a pre-loading scene the target scene is loaded directly
-			if(preLoadingSceneName == null)
+			// Without a pre-loading scene (null, or left blank in the inspector) the target scene is
+			// loaded directly
+			if(string.IsNullOrEmpty(preLoadingSceneName))
 			{
-				// An empty string is not null, so it still goes down the async pre-load path.
 				LoadTargetScene();
 			} 
 			else

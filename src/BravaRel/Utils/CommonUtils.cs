@@ -69,7 +69,8 @@ namespace BravaRel.Utils {
 
             foreach (string word in words)
             {
-                if (currentLine.Length > pMaxChars || currentLine.Length + word.Length > pMaxChars)
+                // The space before the word counts once the line holds a word.
+                if (currentLine.Length > pMaxChars || currentLine.Length + (currentLine.Length > 0 ? 1 : 0) + word.Length > pMaxChars)
                 {
                     lines.Add(currentLine);
                     currentLine = string.Empty;
