@@ -153,7 +153,7 @@ public class UIKitRuleTests
 		Pointer(110, 340, false);
 		Pointer(110, 240, true);
 		Pointer(110, 240, false);
-		Assert.Empty(log.Where(l => l.StartsWith("PRESS")));
+		Assert.DoesNotContain(log, l => l.StartsWith("PRESS"));
 	}
 
 	[Fact]
