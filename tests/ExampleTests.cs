@@ -284,21 +284,20 @@ public class UIKitRuleTests
 		StringWriter output = new StringWriter();
 		try
 		{
+			string[] direct = { "OnPreLoadStart UIKit.B", "OnTransitionOut controller", "OnTransitionOutComplete controller",
+				"OnSceneLoadStart UIKit.B", "build UIKit.B", "Start UIKit.B", "OnSceneLoadComplete UIKit.B", "OnTransitionIn controller",
+				"loaded UIKit.B", "OnTransitionInComplete controller" };
 			log.Clear();
 			controller.LoadScene("UIKit.B");
 			Frames.Run(0.2f);
-			Assert.Equal(new[] { "OnPreLoadStart UIKit.B", "OnTransitionOut controller", "OnTransitionOutComplete controller",
-				"OnSceneLoadStart UIKit.B", "build UIKit.B", "Start UIKit.B", "OnSceneLoadComplete UIKit.B", "OnTransitionIn controller",
-				"loaded UIKit.B", "OnTransitionInComplete controller" }, log);
+			Assert.Equal(direct, log);
 
 			// a pre-loading scene left blank (as the inspector leaves it) loads the target directly
 			log.Clear();
 			flow.preLoadingSceneName = "";
-			controller.LoadScene("UIKit.A");
+			controller.LoadScene("UIKit.B");
 			Frames.Run(0.2f);
-			Assert.Equal(new[] { "OnPreLoadStart UIKit.A", "OnTransitionOut controller", "OnTransitionOutComplete controller",
-				"OnSceneLoadStart UIKit.A", "build UIKit.A", "Start UIKit.A", "OnSceneLoadComplete UIKit.A", "OnTransitionIn controller",
-				"loaded UIKit.A", "OnTransitionInComplete controller" }, log);
+			Assert.Equal(direct, log);
 
 			// a pre-loading scene loads first, then the target
 			log.Clear();
