@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using static HostRun;
 
-/// <summary>The input and UI kit (job 20) and FastTests (job 22), run through the host as a user does.</summary>
+/// <summary>The input and UI kit and FastTests, run through the host as a user does.</summary>
 public class ExampleTests
 {
 	[Fact]

@@ -10,7 +10,7 @@ using Xunit;
 using static HostRun;
 
 /// <summary>
-/// SceneGameplay's jobs run from the host as a user does: play offline, the cube, hold and drop, matches and
+/// SceneGameplay runs from the host as a user plays it: play offline, the cube, hold and drop, matches and
 /// the end of a cube, rotating, combo and fever, the timer and game over, the pause menu, the tutorial and the
 /// audio manager. The cube of `seed 4` (seeded once the scene is built) is played with the taps below.
 /// </summary>
@@ -278,7 +278,7 @@ public class GameplayTests
 	}
 }
 
-/// <summary>The rules the gameplay jobs rest on, in-process.</summary>
+/// <summary>The rules the gameplay rests on, in-process.</summary>
 [Collection("InProcess")]
 public class GameplayRuleTests
 {

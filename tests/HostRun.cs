@@ -23,7 +23,7 @@ public static class HostRun
 	}
 
 	/// <summary>Runs the commands (one a line; "quit" is appended) and returns everything the host printed, which
-	/// must hold no error: an ERROR line during a job is a defect.</summary>
+	/// must hold no error: an ERROR line in it is a defect.</summary>
 	public static string Run(string commands, string saveDir = null, IDictionary<string, string> env = null)
 	{
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"");

@@ -7,7 +7,7 @@ using Xunit;
 using static HostRun;
 
 /// <summary>
-/// SceneMenu's jobs run from the host as a user does: start and main menu, options hatch, online play, buying
+/// SceneMenu runs from the host as a user plays it: start and main menu, options hatch, online play, buying
 /// the full game and the LEDs.
 /// </summary>
 public class MenuTests

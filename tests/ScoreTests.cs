@@ -8,8 +8,8 @@ using Xunit;
 using static HostRun;
 
 /// <summary>
-/// The score screen's jobs run from the host as a user does: missions tracked and committed (12), rewards
-/// (13), the score screen (14), saves (15) and the online score (17). Mission progress comes from save files
+/// The score screen runs from the host as a user plays it: missions tracked and committed, rewards, the score
+/// screen, saves and the online score. Mission progress comes from save files
 /// written as test data; "seed 1" fixes the first cube, on which the taps below are known moves.
 /// </summary>
 public class ScoreTests
@@ -196,7 +196,7 @@ public class ScoreTests
 }
 
 /// <summary>
-/// The rules the score screen's jobs rest on, in-process: one-game goals flushed at a game's start, description
+/// The rules the score screen rests on, in-process: one-game goals flushed at a game's start, description
 /// text, tier order and rewards applied again.
 /// </summary>
 [Collection("InProcess")]
