@@ -94,14 +94,14 @@ public class RewardContainer : MJDisplayState {
 			HOTween.To(fntMissionComplete.transform
 						, .6f, new TweenParms()
 							.Prop("localPosition", new PlugVector3X(55) )
-							.Ease(EaseType.easeOutBounceSmall)
+							.Ease(EaseType.EaseOutBounce)
 							.Delay(delax));
 							
 			delax += .2f;
 			HOTween.To(ftnRewardLabel.transform
 						, .3f, new TweenParms()
 							.Prop("localPosition", new PlugVector3X(55) )
-							.Ease(EaseType.easeOutBounceSmall)
+							.Ease(EaseType.EaseOutBounce)
 							.Delay(delax));
 			
 			// The shine spins fast at first and settles from 5 to 0.8 degrees per frame over 2.8
@@ -115,7 +115,7 @@ public class RewardContainer : MJDisplayState {
 			HOTween.To(sprShine.transform
 						, .3f, new TweenParms()
 							.Prop("localScale", Vector3.one * 3)
-							.Ease(EaseType.easeInCirc)
+							.Ease(EaseType.EaseInCirc)
 							.Delay(delax));
 			
 			// Second shine tween starts 0.3 s after the first, just as it reaches 3x, and shrinks
@@ -132,13 +132,13 @@ public class RewardContainer : MJDisplayState {
 			HOTween.To(marker.transform
 						, .3f, new TweenParms()
 							.Prop("localPosition", new PlugVector3X(170) )
-							.Ease(EaseType.easeOutBounceSmall)
+							.Ease(EaseType.EaseOutBounce)
 							.Delay(delax));
 			
 			delax += .05f;
 			HOTween.To(fntRewardDescription.transform, .3f, 
 						new TweenParms().Prop("localPosition", new PlugVector3X(200) )
-						.Ease(EaseType.easeOutBounceSmall)
+						.Ease(EaseType.EaseOutBounce)
 						.Delay(delax)
 						.OnComplete(TransitionInComplete));
 			
@@ -147,7 +147,7 @@ public class RewardContainer : MJDisplayState {
 				delax += .05f;
 				HOTween.To(fntNewMissions.transform, .3f, 
 							new TweenParms().Prop("localPosition", new PlugVector3Y(-97) )
-							.Ease(EaseType.easeOutBounceSmall)
+							.Ease(EaseType.EaseOutBounce)
 							.Delay(delax));
 			}
 			
@@ -156,7 +156,7 @@ public class RewardContainer : MJDisplayState {
 				HOTween.To(marker2.transform
 							, .3f, new TweenParms()
 								.Prop("localPosition", new PlugVector3X(170) )
-								.Ease(EaseType.easeOutBounceSmall)
+								.Ease(EaseType.EaseOutBounce)
 								.Delay(delax));
 			}
 			 
@@ -167,7 +167,7 @@ public class RewardContainer : MJDisplayState {
 				delax += .05f;
 				HOTween.To(fntRewardDescription2.transform, .3f, 
 							new TweenParms().Prop("localPosition", new PlugVector3X(200) )
-							.Ease(EaseType.easeOutBounceSmall)
+							.Ease(EaseType.EaseOutBounce)
 							.Delay(delax)
 							.OnComplete(TransitionInComplete));
 			}
@@ -186,25 +186,25 @@ public class RewardContainer : MJDisplayState {
 			float delax = 0;
 			HOTween.To(fntMissionComplete.transform, .6f, 
 						new TweenParms().Prop("localPosition", new PlugVector3X(800) )
-						.Ease(EaseType.easeOutBounceSmall)
+						.Ease(EaseType.EaseOutBounce)
 						.Delay(delax));
 			
 			delax += .05f;
 			HOTween.To(ftnRewardLabel.transform, .3f, 
 						new TweenParms().Prop("localPosition", new PlugVector3X(800) )
-						.Ease(EaseType.easeOutBounceSmall)
+						.Ease(EaseType.EaseOutBounce)
 						.Delay(delax));
 			
 			HOTween.To(marker.transform, .5f, 
 						new TweenParms().Prop("localPosition", new PlugVector3X(800) )
-						.Ease(EaseType.easeOutBounceSmall)
+						.Ease(EaseType.EaseOutBounce)
 						.Delay(delax));
 			
 			
 			delax += .05f;	
 			HOTween.To(fntRewardDescription.transform, .5f, 
 						new TweenParms().Prop("localPosition", new PlugVector3X(800) )
-						.Ease(EaseType.easeOutBounceSmall)
+						.Ease(EaseType.EaseOutBounce)
 						.Delay(delax));
 			
 			delax += .05f;	

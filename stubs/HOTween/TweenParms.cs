@@ -84,7 +84,7 @@ namespace Holoville.HOTween
 		}
 	}
 
-	// Every ease the game names (easeInCirc and easeOutBounceSmall are spelled so by RewardContainer).
+	// Every ease the game names.
 	public enum EaseType
 	{
 		Linear,
@@ -93,15 +93,13 @@ namespace Holoville.HOTween
 		EaseOutQuint,
 		EaseInOutCubic,
 		EaseInCirc,
-		easeInCirc,
 		EaseOutCirc,
 		EaseInOutCirc,
 		EaseOutExpo,
 		EaseInBack,
 		EaseOutBack,
 		EaseOutElastic,
-		EaseOutBounce,
-		easeOutBounceSmall
+		EaseOutBounce
 	}
 
 	internal static class Curves
@@ -118,8 +116,7 @@ namespace Holoville.HOTween
 				case EaseType.EaseOutCubic: return 1 - Pow(1 - t, 3);
 				case EaseType.EaseOutQuint: return 1 - Pow(1 - t, 5);
 				case EaseType.EaseInOutCubic: return t < 0.5f ? 4 * t * t * t : 1 - Pow(2 - 2 * t, 3) / 2;
-				case EaseType.EaseInCirc:
-				case EaseType.easeInCirc: return 1 - Sqrt(1 - t * t);
+				case EaseType.EaseInCirc: return 1 - Sqrt(1 - t * t);
 				case EaseType.EaseOutCirc: return Sqrt(1 - (t - 1) * (t - 1));
 				case EaseType.EaseInOutCirc:
 					return t < 0.5f ? (1 - Sqrt(1 - 4 * t * t)) / 2 : (1 + Sqrt(1 - (2 - 2 * t) * (2 - 2 * t))) / 2;
@@ -130,7 +127,6 @@ namespace Holoville.HOTween
 					if (t <= 0 || t >= 1) return t <= 0 ? 0 : 1;
 					return Pow(2, -10 * t) * (float)Math.Sin((10 * t - 0.75f) * (2 * Math.PI / 3)) + 1;
 				case EaseType.EaseOutBounce: return Bounce(t);
-				case EaseType.easeOutBounceSmall: return BounceSmall(t);
 			}
 			return t;
 		}
@@ -144,15 +140,6 @@ namespace Holoville.HOTween
 			if (t < 2.5f / d) { t -= 2.25f / d; return k * t * t + 0.9375f; }
 			t -= 2.625f / d;
 			return k * t * t + 0.984375f;
-		}
-
-		// Reaches the end value at 60% of the time, then two small hops back (6% and 1.5% of the way).
-		static float BounceSmall(float t)
-		{
-			if (t < 0.6f) { float a = t / 0.6f; return a * a; }
-			if (t < 0.85f) { float u = (t - 0.725f) / 0.125f; return 1 - 0.06f * (1 - u * u); }
-			if (t < 1) { float u = (t - 0.925f) / 0.075f; return 1 - 0.015f * (1 - u * u); }
-			return 1;
 		}
 
 		static float Pow(float a, float b) { return (float)Math.Pow(a, b); }
