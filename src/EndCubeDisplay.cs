@@ -343,7 +343,7 @@ public class EndCubeDisplay : MonoBehaviour {
 	/// Plays a sound by time band, resets every piece to its start pose, then tweens them in and
 	/// schedules Hide after 2 seconds.
 	/// </summary>
-	public void ShowDisplay(float iCubeTime) {
+	public void ShowDisplay(float fCubeTime) {
 		
 		// Ignores calls while the display is open, so a second clear inside the 2 second window
 		// neither restarts the tweens nor queues another Hide.
@@ -352,9 +352,9 @@ public class EndCubeDisplay : MonoBehaviour {
 		
 		// 30 or less sounds good, above 30 up to 70 medium, above 70 bad. These limits are
 		// separate from the phrase bands.
-		if( iCubeTime <= 30 ) {
+		if( fCubeTime <= 30 ) {
 			MJAudioManager.instance.PlaySoundFX( "EndCube-Good" );
-		} else if( iCubeTime > 30 && iCubeTime <= 70 ) {
+		} else if( fCubeTime > 30 && fCubeTime <= 70 ) {
 			MJAudioManager.instance.PlaySoundFX( "EndCube-Medium" );
 		} else {
 			MJAudioManager.instance.PlaySoundFX( "EndCube-Bad" );
@@ -372,7 +372,7 @@ public class EndCubeDisplay : MonoBehaviour {
 		sprLeftStar.transform.localPosition = new Vector3(-360,-30,0);
 		sprRightStar.transform.localPosition = new Vector3(360,-30,0);
 			
-		string strText = GetTextOfSeconds(iCubeTime);
+		string strText = GetTextOfSeconds(fCubeTime);
 		labelDisplay.text = strText;
 		
 		// fist

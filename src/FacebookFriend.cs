@@ -11,7 +11,7 @@ public class FacebookFriend
 	private string 				strCity = "-";
 	private string 				strCountry = "-";
 	private Texture2D			t2DPhoto;
-    private int strAge = -1;
+    private int iAge = -1;
     private string strEmail = "-";
 
 	
@@ -88,12 +88,12 @@ public class FacebookFriend
     
     public int GetAge()
     {
-        return this.strAge;
+        return this.iAge;
     }
 
     public void SetAge(int pAge)
     {
-        this.strAge = pAge;
+        this.iAge = pAge;
     }
 
     public string GetEmail()

@@ -959,23 +959,23 @@ public class GameController : MonoBehaviour {
     /// </summary>
     private void CheckSequencial()
     {
-        int sqequialQuantity = 0;
+        int sequentialQuantity = 0;
         for (int i = 0; i < arrMovesMath.Count; i++)
         {
             if (i > 0)
             {
                 if (arrMovesMath[i - 1] && arrMovesMath[i])
                 {
-                    sqequialQuantity++;
+                    sequentialQuantity++;
                 }
                 else
                 {
-                    sqequialQuantity = 0;
+                    sequentialQuantity = 0;
                 }
             }
         }
 
-        iChainCount = sqequialQuantity;
+        iChainCount = sequentialQuantity;
 
         if (GameData.instance.bShowTutorial)
             if (TutorialController.instance.iActualStep == 5)

@@ -130,14 +130,14 @@ public class MJSingletonManager : MonoBehaviour
         if( classInstance != null && classInstance != thisInstance )
         {
 			// Destroy these instances
-            T[] arrLoadedBgSelectors = (T[])UnityEngine.Object.FindObjectsOfType(typeof(T));
+            T[] arrLoadedInstances = (T[])UnityEngine.Object.FindObjectsOfType(typeof(T));
             // DestroyImmediate removes the whole GameObject, including any other components on it.
-            foreach( T bgSelectorIter in arrLoadedBgSelectors )
+            foreach( T loadedInstance in arrLoadedInstances )
             {
                 // Compares with the registered instance, so thisInstance is destroyed along with
                 // the other duplicates.
-                if( bgSelectorIter != classInstance )
-                    DestroyImmediate( bgSelectorIter.gameObject );
+                if( loadedInstance != classInstance )
+                    DestroyImmediate( loadedInstance.gameObject );
             }
 			
 			return false;

@@ -159,9 +159,9 @@ public class MJTextInput : MJBase {
         }
     }
 
-    protected void OnClick(MJInputEvent target)
+    protected void OnClick(MJInputEvent response)
     {
-        Debug.Log("MJTextInput::OnClick: " + target);
+        Debug.Log("MJTextInput::OnClick: " + response);
         if (this.isVisible)
         {
             this.Open();

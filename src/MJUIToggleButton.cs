@@ -30,7 +30,7 @@ public class MJUIToggleButton : MJUIButton {
 		}
 	}
 	
-	override public void DoPress (MJInputEvent position) {
+	override public void DoPress (MJInputEvent response) {
     	
     	// Flips the field directly, so the selected setter's equality check is bypassed.
     	_selected = !_selected;
@@ -46,7 +46,7 @@ public class MJUIToggleButton : MJUIButton {
 	    NotifyPress();
 	}
 	
-	override public void DoRelease (MJInputEvent position) {
+	override public void DoRelease (MJInputEvent response) {
 		NotifyRelease();
 	}
 

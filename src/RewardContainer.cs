@@ -85,24 +85,24 @@ public class RewardContainer : MJDisplayState {
 	public override void TransitionIn( ) {
 		
 		try {
-			float delax = 1.2f;
+			float fDelay = 1.2f;
 			
-			HOTween.To(sprMedal.transform, .4f, new TweenParms().Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).Delay(delax));
-			HOTween.To(sprMedal, .4f, new TweenParms().Prop("color", new Color(1,1,1,1)).Delay(delax));
+			HOTween.To(sprMedal.transform, .4f, new TweenParms().Prop("localScale", Vector3.one).Ease(EaseType.EaseOutBack).Delay(fDelay));
+			HOTween.To(sprMedal, .4f, new TweenParms().Prop("color", new Color(1,1,1,1)).Delay(fDelay));
 			
-			delax += .2f;
+			fDelay += .2f;
 			HOTween.To(fntMissionComplete.transform
 						, .6f, new TweenParms()
 							.Prop("localPosition", new PlugVector3X(55) )
 							.Ease(EaseType.EaseOutBounce)
-							.Delay(delax));
+							.Delay(fDelay));
 							
-			delax += .2f;
+			fDelay += .2f;
 			HOTween.To(ftnRewardLabel.transform
 						, .3f, new TweenParms()
 							.Prop("localPosition", new PlugVector3X(55) )
 							.Ease(EaseType.EaseOutBounce)
-							.Delay(delax));
+							.Delay(fDelay));
 			
 			// The shine spins fast at first and settles from 5 to 0.8 degrees per frame over 2.8
 			// s.
@@ -110,13 +110,13 @@ public class RewardContainer : MJDisplayState {
 						, 2.8f, new TweenParms()
 							.Prop("fRotationSpeed", .8f)
 							.Ease(EaseType.EaseOutBack)
-							.Delay(delax));
+							.Delay(fDelay));
 			
 			HOTween.To(sprShine.transform
 						, .3f, new TweenParms()
 							.Prop("localScale", Vector3.one * 3)
 							.Ease(EaseType.EaseInCirc)
-							.Delay(delax));
+							.Delay(fDelay));
 			
 			// Second shine tween starts 0.3 s after the first, just as it reaches 3x, and shrinks
 			// it back to 1x.
@@ -124,51 +124,51 @@ public class RewardContainer : MJDisplayState {
 						, 2.5f, new TweenParms()
 							.Prop("localScale", Vector3.one)
 							.Ease(EaseType.EaseOutQuint)
-							.Delay(delax+.3f));
+							.Delay(fDelay+.3f));
 			
 			
 			
-			delax += .05f;
+			fDelay += .05f;
 			HOTween.To(marker.transform
 						, .3f, new TweenParms()
 							.Prop("localPosition", new PlugVector3X(170) )
 							.Ease(EaseType.EaseOutBounce)
-							.Delay(delax));
+							.Delay(fDelay));
 			
-			delax += .05f;
+			fDelay += .05f;
 			HOTween.To(fntRewardDescription.transform, .3f, 
 						new TweenParms().Prop("localPosition", new PlugVector3X(200) )
 						.Ease(EaseType.EaseOutBounce)
-						.Delay(delax)
+						.Delay(fDelay)
 						.OnComplete(TransitionInComplete));
 			
 			
 			if (fntNewMissions) {
-				delax += .05f;
+				fDelay += .05f;
 				HOTween.To(fntNewMissions.transform, .3f, 
 							new TweenParms().Prop("localPosition", new PlugVector3Y(-97) )
 							.Ease(EaseType.EaseOutBounce)
-							.Delay(delax));
+							.Delay(fDelay));
 			}
 			
 			if (marker2) {
-				delax += .05f;
+				fDelay += .05f;
 				HOTween.To(marker2.transform
 							, .3f, new TweenParms()
 								.Prop("localPosition", new PlugVector3X(170) )
 								.Ease(EaseType.EaseOutBounce)
-								.Delay(delax));
+								.Delay(fDelay));
 			}
 			 
 			
 			// When the second description exists, TransitionInComplete fires twice, once per
 			// description tween.
 			if (fntRewardDescription2) {
-				delax += .05f;
+				fDelay += .05f;
 				HOTween.To(fntRewardDescription2.transform, .3f, 
 							new TweenParms().Prop("localPosition", new PlugVector3X(200) )
 							.Ease(EaseType.EaseOutBounce)
-							.Delay(delax)
+							.Delay(fDelay)
 							.OnComplete(TransitionInComplete));
 			}
 		}
@@ -183,31 +183,31 @@ public class RewardContainer : MJDisplayState {
 	
 	public override void TransitionOut( ) {
 		try {
-			float delax = 0;
+			float fDelay = 0;
 			HOTween.To(fntMissionComplete.transform, .6f, 
 						new TweenParms().Prop("localPosition", new PlugVector3X(800) )
 						.Ease(EaseType.EaseOutBounce)
-						.Delay(delax));
+						.Delay(fDelay));
 			
-			delax += .05f;
+			fDelay += .05f;
 			HOTween.To(ftnRewardLabel.transform, .3f, 
 						new TweenParms().Prop("localPosition", new PlugVector3X(800) )
 						.Ease(EaseType.EaseOutBounce)
-						.Delay(delax));
+						.Delay(fDelay));
 			
 			HOTween.To(marker.transform, .5f, 
 						new TweenParms().Prop("localPosition", new PlugVector3X(800) )
 						.Ease(EaseType.EaseOutBounce)
-						.Delay(delax));
+						.Delay(fDelay));
 			
 			
-			delax += .05f;	
+			fDelay += .05f;	
 			HOTween.To(fntRewardDescription.transform, .5f, 
 						new TweenParms().Prop("localPosition", new PlugVector3X(800) )
 						.Ease(EaseType.EaseOutBounce)
-						.Delay(delax));
+						.Delay(fDelay));
 			
-			delax += .05f;	
+			fDelay += .05f;	
 			// Completion is tied to the medal, last to leave at 0.15 s, which is what
 			// MissionContainer waits on to bring the bullets back.
 			HOTween.To(sprMedal.transform, .4f, 

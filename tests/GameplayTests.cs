@@ -71,10 +71,10 @@ public class GameplayTests
 	static List<(string name, Vector3 pos, int type)> Pieces(string show)
 	{
 		return Regex.Matches(show, @"(\d_\d_\d) active=True pos=\(([-\d.]+), ([-\d.]+), ([-\d.]+)\) cube=(\d)").Select(m => (m.Groups[1].Value,
-			new Vector3(F(m.Groups[2].Value), F(m.Groups[3].Value), F(m.Groups[4].Value)), int.Parse(m.Groups[5].Value))).ToList();
+			new Vector3(ParseFloat(m.Groups[2].Value), ParseFloat(m.Groups[3].Value), ParseFloat(m.Groups[4].Value)), int.Parse(m.Groups[5].Value))).ToList();
 	}
 
-	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+	static float ParseFloat(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
 	/// <summary>The largest group of touching pieces of one type.</summary>
 	static int LargestGroup(List<(string name, Vector3 pos, int type)> pieces)

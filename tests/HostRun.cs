@@ -65,10 +65,10 @@ public static class HostRun
 		return end < 0 ? output.Substring(at) : output.Substring(at, end - at);
 	}
 
-	/// <summary>The font texts of the objects whose names match `field` in a `show` listing.</summary>
-	public static string[] Texts(string show, string field)
+	/// <summary>The font texts of the objects whose names match `namePattern` in a `show` listing.</summary>
+	public static string[] Texts(string show, string namePattern)
 	{
-		return Regex.Matches(show, field + " active=\\w+ pos=\\([^)]*\\) text=\"([^\"]*)\"").Select(m => m.Groups[1].Value).ToArray();
+		return Regex.Matches(show, namePattern + " active=\\w+ pos=\\([^)]*\\) text=\"([^\"]*)\"").Select(m => m.Groups[1].Value).ToArray();
 	}
 
 	public static int FreePort()

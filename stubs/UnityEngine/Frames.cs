@@ -303,12 +303,12 @@ namespace UnityEngine
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
 			if (source == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-			List<Component> pairs = new List<Component>();
-			GameObject copy = CloneTree(source, null, map, pairs);
+			List<Component> originals = new List<Component>();
+			GameObject copy = CloneTree(source, null, map, originals);
 			copy.name = source.name + "(Clone)";
 			copy.transform.lp = source.transform.position;
 			copy.transform.lr = source.transform.rotation;
-			foreach (Component c in pairs)
+			foreach (Component c in originals)
 			{
 				Component d = (Component)map[c];
 				foreach (FieldInfo f in SerializedFields(c.GetType()))
@@ -322,7 +322,7 @@ namespace UnityEngine
 			return map[original];
 		}
 
-		static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map, List<Component> pairs)
+		static GameObject CloneTree(GameObject source, Transform parent, Dictionary<Object, Object> map, List<Component> originals)
 		{
 			GameObject go = new GameObject(source.name);
 			go.layer = source.layer;
@@ -339,9 +339,9 @@ namespace UnityEngine
 			{
 				if (c is Transform) continue;
 				map[c] = Attach(go, c.GetType());
-				pairs.Add(c);
+				originals.Add(c);
 			}
-			foreach (Transform child in source.transform.children) CloneTree(child.gameObject, t, map, pairs);
+			foreach (Transform child in source.transform.children) CloneTree(child.gameObject, t, map, originals);
 			return go;
 		}
 

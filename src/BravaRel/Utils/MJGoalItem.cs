@@ -33,9 +33,9 @@ namespace BravaRel.Utils
 		protected string _sDescription;
 		protected bool _bIsCompleted;
 
-		public MJGoalItem( int pGoal, string pDescription, bool pAutoFlush )
+		public MJGoalItem( int pGoalAmount, string pDescription, bool pAutoFlush )
 		{
-			iGoalAmount		= pGoal;
+			iGoalAmount		= pGoalAmount;
 			_sDescription	= pDescription;
 			autoFlush		= pAutoFlush;
 		}
