@@ -167,7 +167,7 @@ public class Cube : MonoBehaviour {
 
 	private static void ReturnSmoke(TweenEvent pEvent)
 	{
-		GameObject goSmoke = (pEvent.parms as object[])[0] as GameObject;
+		GameObject goSmoke = pEvent.parms[0] as GameObject;
 		goSmoke.SetActiveRecursively(false);
 	}
 

@@ -629,7 +629,7 @@ public class GameController : MonoBehaviour {
 
     private void HideCubeActual(TweenEvent pEvent)
     {
-        GameObject cube = (pEvent.parms as object[])[0] as GameObject;
+        GameObject cube = pEvent.parms[0] as GameObject;
         HOTween.Kill(cube.transform);
         cube.renderer.enabled = false;
     }
@@ -748,9 +748,9 @@ public class GameController : MonoBehaviour {
 
     private void CubeDroped(TweenEvent tParam)
     {
-        if ((tParam.parms as object[]) != null)
+        if (tParam.parms != null)
         {
-            Cube cube = (tParam.parms as object[])[0] as Cube;
+            Cube cube = tParam.parms[0] as Cube;
             CubeDroped(cube);
         }
     }

@@ -656,9 +656,7 @@ public class GameStats : MJPersists<GameStats> {
 		
 		if(bSameMonsterInARow_AG == false) { // this is used to check if the same monster is matching in a row.
 			
-			// Compares against the enum's zero value; this equals NONE only if NONE is the first
-			// member.
-			if(lastCubeTypeMatch_AG == 0) {
+			if(lastCubeTypeMatch_AG == Cube.Type.NONE) {
 				lastCubeTypeMatch_AG = LCubeType;
 			}else {
 				if(lastCubeTypeMatch_AG == LCubeType) {

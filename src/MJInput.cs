@@ -203,8 +203,7 @@ public class MJInput : MonoBehaviour
 		
 		// Only colliders on layers in layerMask can be hit; lockedLayers plays no part here.
 		if (Physics.Raycast(ray, out hit, Mathf.Infinity, instance.layerMask.value)) {
-			GameObject target = hit.transform.gameObject;	
-			return target;
+			return hit.transform.gameObject;
 		} 
 		return null;
 		

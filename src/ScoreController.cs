@@ -201,7 +201,7 @@ public class ScoreController : MonoBehaviour
 		{
 			MJAudioManager.instance.PlaySoundFX("score_count_end");
 			
-			exSpriteFont fntActual = ((object[])pParams.parms)[0] as exSpriteFont;
+			exSpriteFont fntActual = pParams.parms[0] as exSpriteFont;
 			
             if (fntActual.name == "txtFinalScore")
 			{

@@ -71,10 +71,7 @@ public class UIKitRuleTests
 	static UIKitRuleTests()
 	{
 		foreach (string name in new[] { "UIKit.Scene", "UIKit.A", "UIKit.B", "UIKit.Pre" })
-		{
-			string scene = name;
-			Frames.RegisterScene(scene, () => { log.Add("build " + scene); builders[scene](); });
-		}
+			Frames.RegisterScene(name, () => { log.Add("build " + name); builders[name](); });
 	}
 
 	public UIKitRuleTests()

@@ -44,7 +44,7 @@ public class GameplayTests
 		string dir = HostRun.NewSaveDir();
 		StringBuilder types = new StringBuilder();
 		for (int level = 1; level <= 6; level++)
-			types.Append("<arrLevel" + level + "CubeTypes>" + string.Concat(Enumerable.Range(0, 9).Select(i => "<int>" + (i % 7 + 1) + "</int>")) + "</arrLevel" + level + "CubeTypes>");
+			types.Append("<arrLevel" + level + "CubeTypes>" + string.Concat(Enumerable.Range(0, Missions.MISSIONS_TYPE_SIZE).Select(i => "<int>" + (i % 7 + 1) + "</int>")) + "</arrLevel" + level + "CubeTypes>");
 		File.WriteAllText(Path.Combine(dir, "gamedata.xml"), "<GameData><fVersion>1</fVersion><bShowTutorial>false</bShowTutorial>" + types + "</GameData>");
 		return dir;
 	}
